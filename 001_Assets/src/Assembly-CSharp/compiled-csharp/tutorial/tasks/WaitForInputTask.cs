@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WaitForInputTask : AbstractTask
+{
+	protected override TaskResult OnUpdate()
+	{
+		return TaskResult.Running;
+	}
+}

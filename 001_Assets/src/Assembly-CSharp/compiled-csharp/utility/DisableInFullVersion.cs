@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DisableInFullVersion : MonoBehaviour
+{
+	private void Awake()
+	{
+		base.gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Set 001
+public class ActionEndTutorial : QuestAction {
+    public override void Execute() {
+        Game.dayCycle.DayEnded = true;
+        Debug.LogWarning("tutorial completed!");
+    }
+}

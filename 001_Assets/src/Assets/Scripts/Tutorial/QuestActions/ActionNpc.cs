@@ -1,0 +1,12 @@
+using UnityEngine;
+
+// Set 011
+public class ActionNpc : QuestAction {
+    public int npcId = 27;
+
+    public override void Execute() {
+        SaveData.currentData.npcsEnabled = true;
+        SaveData.currentData.specialNpcId = npcId;
+        Game.dayCycle.Update();
+    }
+}

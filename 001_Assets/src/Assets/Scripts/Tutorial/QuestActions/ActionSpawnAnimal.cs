@@ -1,0 +1,17 @@
+using UnityEngine;
+
+// Set 009
+public class ActionSpawnAnimal : QuestAction {
+    public int prefabId;
+
+    public override void Execute() {
+        SaveData data = SaveData.currentData;
+        for (int i = 0; i < data.animalData.Length; ++i) {
+            if (data.animalData[i].prefabId == prefabId) {
+                Debug.LogWarning("animal with id=" + prefabId + " already exists");
+                return;
+            }
+        }
+        Game.animalFactory.CreateAnimal(prefabId);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// Set 007
+public class ActionZoomToBox : QuestAction {
+    public Clickable box;
+
+    public override void Execute() {
+        CamControl.OnClickable(box);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ConditionDebug : QuestCondition {
+    public bool complete;
+
+    public override bool IsFulfilled() {
+        return complete;
+    }
+}

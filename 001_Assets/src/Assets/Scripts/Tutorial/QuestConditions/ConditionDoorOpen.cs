@@ -1,0 +1,13 @@
+using UnityEngine;
+
+//Set 010
+public class ConditionDoorOpen : QuestCondition {
+    public AnimalBox Box;
+
+    [HideInInspector]
+    public override bool IsFulfilled()
+    {
+        if (Box == null) return true;
+        return  Box.IsDoorOpen();
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+//Set 024
+public class ConditionGotBrushed : QuestCondition {
+    public bool strokeWithItem;
+    public AnimalType animalType;
+    int numBrushed = 0;
+    int numAnimals = 0;
+    List<Animal> animals;
+
+    public override bool IsFulfilled() {
+        numAnimals = 0;
+        numBrushed = 0;
+        animals = Game.animalFactory.animals;
+        for (int i = 0; i < animals.Count; i++) {
+            AnimalProperties props = animals[i].props;
+            if (props.properties.animalType == animalType) {
+                numAnimals++;
+                if ((strokeWithItem && props.gotBrushedToday) || (!strokeWithItem && props.gotStrokedToday)) {
+                    numBrushed++;
+                }
+            }
+        }
+        return (numAnimals != 0) && (numBrushed == numAnimals);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+// Set 016
+public class ConditionItemInInventory : QuestCondition {
+    public int itemTemplateId;
+
+    public override bool IsFulfilled() {
+        int slot = Inventory.GetItemSlot(itemTemplateId);
+        return (slot >= 0);
+    }
+}

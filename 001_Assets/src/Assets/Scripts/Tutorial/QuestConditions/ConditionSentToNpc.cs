@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// Set 012
+public class ConditionSentToNpc : QuestCondition {
+    public override bool IsFulfilled() {
+        SaveData data = SaveData.currentData;
+        if (UISystem.popup.IsPopupOpen()) return false;
+        return data.dailyNpcMatchSuccess > 0;
+    }
+}

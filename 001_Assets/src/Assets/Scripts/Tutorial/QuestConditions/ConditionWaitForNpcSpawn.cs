@@ -1,0 +1,11 @@
+using UnityEngine;
+
+// Set 013
+public class ConditionWaitForNpcSpawn : QuestCondition {
+    public int day = 2;
+    public float timeHours = 9.5f;
+
+    public override bool IsFulfilled() {
+        return true;
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Quest))]
+[AddComponentMenu("")]
+public class QuestCondition : MonoBehaviour {
+	
+	public virtual bool IsFulfilled () {
+		Debug.LogError ("QuestCondition.IsFulfilled must be overwritten by your quest condition implementation");
+		return false;
+	}
+
+	public virtual void OnSkip () { }
+
+	public virtual void OnQuestStart () { }
+
+	private void OnEnable () {
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DayReportAnimalImage : MonoBehaviour
+{
+    public Text Name;
+    public Image Icon;
+}

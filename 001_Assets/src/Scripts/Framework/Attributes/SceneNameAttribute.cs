@@ -1,0 +1,17 @@
+using System.Linq;
+using UnityEngine;
+
+namespace Renvefen.Framework
+{
+	////////////////////////////////////////////////////////////////////////////////////////
+
+	// Select a scene from a dropdown from those in the editor's build settings
+	//
+	////////////////////////////////////////////////////////////////////////////////////////
+	
+	public sealed class SceneNameAttribute : PropertyAttribute
+	{
+		public SceneNameAttribute()
+		{ }
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DebugLogDisable : MonoBehaviour
+{
+    private void Awake()
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class IClickable : MonoBehaviour
+{
+    public IClickTarget target;
+    public bool dragable = false;
+
+    void Start()
+    {
+        if (gameObject.layer != 8)
+        {
+            Debug.LogError("Clickable: " + gameObject.name + " layer not set to clickable!");
+        }
+        if (target == null)
+        {
+            target = GetComponent<IClickTarget>();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SavegameFixer : MonoBehaviour 
+{
+    public string[] savegames;
+
+    void Start ()
+    {
+    }
+
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class RateMyAppPluginTester : MonoBehaviour {
+
+    string message = "click to show rate popup";
+
+    public void OnRateMyAppButtonResult( string _message ) {
+        message = _message;
+    }
+
+    protected void OnGUI()
+    {
+        if (!string.IsNullOrEmpty(message))
+        {
+            if (GUI.Button(new Rect(100, 200, 400, 50), "rate my app status: " + message))
+            {
+                RateMyApp rma = (RateMyApp)FindObjectOfType(typeof(RateMyApp));
+                rma.ShowReviewPopup( "RateMyAppPluginTester" );
+            }
+        }
+    }
+
+}
