@@ -11,7 +11,7 @@ public class AnimalVariation : MonoBehaviour
 	public bool gender = false;
 	public int age = 0;
 	public string nameLocaId;
-	public AnimalIllness illness = AnimalIllness.None;
+	public AnimalIllness illness = AnimalIllness.none;
 	public Properties properties;
 
 	//this animal is to be used as a base of all chars of this animal (or inherited from)

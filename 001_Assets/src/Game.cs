@@ -201,7 +201,7 @@ public class Game : MonoBehaviour
 			dayCycle.gameObject.SetActive(true);
 
 			dayCycle.onDayUpdated(dayCycle.day);
-			BrimetraUtils.SetActiveRecursively(dayCycle.endDayTrigger.gameObject, true);
+			FranksUtils.SetActiveRecursively(dayCycle.endDayTrigger.gameObject, true);
 
 			AtmoSoundPlayer.SetEnabled(true);
 
@@ -213,7 +213,7 @@ public class Game : MonoBehaviour
 
 			UISystem.SetState(UIStateID.ingame);
 
-			CamControl.SetMode(CamMode.targetObject, CameraTargetType.ingame);
+			CamControl.SetMode(CamMode.free, CameraTargetType.start);
 		}
 	}
 

@@ -29,7 +29,7 @@ public class StartMenu : UIGroup
             txtCrosspromoButton.text = LocalizationController.Instance.GetLocalizedValue(CrossPromoWrapper.parentalMode ? "PARENTAL_BUTTON" : "BUTTON_NEWS");
 
 			if (active == false)
-				CamControl.SetMode(CamMode.idle, CameraTargetType.level, 0.0f);
+				CamControl.SetMode(CamMode.fix, CameraTargetType.menu, 0.0f);
 
             MusicTheme.Play (Options.playMusic);
         }

@@ -77,7 +77,7 @@ public class DayCycle : MonoBehaviour
         MinigameManager.StopGame();
 
         Time.timeScale = 1;
-        CamControl.SetMode( CamMode.OnTarget, CameraTargetType.Ingame );
+        CamControl.SetMode( CamMode.free, CameraTargetType.start );
         report = new DayReport( this );
         UISystem.ShowPopup( PopupType.dayReport );
 

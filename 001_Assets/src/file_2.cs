@@ -123,7 +123,7 @@ namespace Renvefen.Framework
                     var sound = go.AddComponent<SoundInstance>();
                     sound.gameObject.SetActive(false);
                     sound.transform.SetParent(transform);
-                    m_Free.Add(sound);
+                    if (m_Free.Contains(sound) == false) m_Free.Add(sound); // OnDisable returned it already, once s_Instance is set
                 }
             }
 

@@ -33,7 +33,7 @@ namespace Store
 			TimeSpan specialOfferTime = TimeSpan.MinValue;
 			int amountOwned = 0;
 
-			bool res = IngameStore.GetIapInfos(_id, out sprite, out price, out priceInCoins, out title, out specialOfferTime, out amountOwned);
+			bool res = IngameStore.GetIapInfos(_id, ref sprite, ref price, ref priceInCoins, ref title, ref specialOfferTime, ref amountOwned);
 			
 			if(!res)
 			{

@@ -96,7 +96,7 @@ public class Clipboard : UIGroup
         else
             txtStatus.text = LocalizationController.Instance.GetLocalizedValue("PROPS_ILLNESS") + ": " + LocalizationController.Instance.GetLocalizedValue("ILLNESS_" + currentAnimal.props.illness.ToString()) + " " + LocalizationController.Instance.GetLocalizedValue("PROPS_ILLNESS_PROGRESS");
 
-        btnCheckup.gameObject.SetActive(currentAnimal.props.properties.health <=0 && currentAnimal.props.illness != AnimalIllness.Healed && currentAnimal.props.illness != AnimalIllness.None);
+        btnCheckup.gameObject.SetActive(currentAnimal.props.properties.health <=0 && currentAnimal.props.illness != AnimalIllness.none);
     }
 
     public void OnClose()

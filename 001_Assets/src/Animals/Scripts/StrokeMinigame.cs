@@ -46,7 +46,7 @@ public class StrokeMinigame : MonoBehaviour
 		this.strokeEffect.transform.parent = this.animal.transform;
 		this.strokeEffect.transform.localPosition = Vector3.zero;
 		this.strokeWithItem = (_item != null);
-		CamControl.SetMode(CamMode.Fixed, box.camTargetStroke);
+		CamControl.SetMode(CamMode.fix, box.camTargetStroke);
 		UISystem.SetState(UIStateID.stroke, UIStateStyle.standard);
 		AnimalAction.StartStroke(_item, this.brushIcon);
 		this.animal.SetColliderEnabled(true);
@@ -206,7 +206,7 @@ public class StrokeMinigame : MonoBehaviour
 		this.UpdateFingerSpeedTracking();
 		AnimalAction.EndStroke();
 		UISystem.SetState(UIStateID.box, UIStateStyle.standard);
-		CamControl.SetMode(CamMode.Fixed, this.animal.GetBox().camTargetEnter);
+		CamControl.SetMode(CamMode.fix, this.animal.GetBox().camTargetEnter);
 		if (this.animal != null)
 		{
 			this.animal.SetToTarget(this.animal.GetBox().GetTargetByType(AnimalTargetType.Pose, AnimalTargetType.undef));

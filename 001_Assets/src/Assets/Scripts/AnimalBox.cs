@@ -37,7 +37,7 @@ public class AnimalBox: ClickTarget
         SetTargetMoveSpeeds();
         Names.Add( transform, nameHeight, animal.props.nameLocaId);
         Reset();
-        TeldeTia.SetActiveRecursively( board.gameObject, true);
+        FranksUtils.SetActiveRecursively( board.gameObject, true);
     }
 
     public void Clear()
@@ -48,7 +48,7 @@ public class AnimalBox: ClickTarget
             animal = null;
             Names.Remove( transform);
         }
-        TeldeTia.SetActiveRecursively( board.gameObject, false);
+        FranksUtils.SetActiveRecursively( board.gameObject, false);
         Reset();
     }
     

@@ -22,7 +22,7 @@ using UnityEngine;
       // reset sound on disable
       SetEnabled(false);
       if(gfxSoundOff != null) {
-        TeldeTia.SetActiveRecursively(gfxSoundOff.gameObject, false);
+        FranksUtils.SetActiveRecursively(gfxSoundOff.gameObject, false);
       }
     }
 
@@ -39,8 +39,8 @@ using UnityEngine;
       soundOn = _enabled;
       if(_enabled) { if (sound != null) sound.Play(); }
       else if (sound != null) sound.Stop();
-      if(gfxSoundOn != null) TeldeTia.SetActiveRecursively(gfxSoundOn.gameObject, _enabled);
-      if(gfxSoundOff != null) TeldeTia.SetActiveRecursively(gfxSoundOff.gameObject, !_enabled);
+      if(gfxSoundOn != null) FranksUtils.SetActiveRecursively(gfxSoundOn.gameObject, _enabled);
+      if(gfxSoundOff != null) FranksUtils.SetActiveRecursively(gfxSoundOff.gameObject, !_enabled);
     }
 
     void DisalbeAllOthers() 

@@ -13,7 +13,7 @@ namespace Store
 
 		public static bool initialized { get; protected set; }
 
-		public static int coins { get; protected set; }
+		public static int coins { get { return SaveData.coins; } protected set { SaveData.coins = value; } }
 
 		public static int numItemsAvailable { get; protected set; }
 

@@ -18,6 +18,18 @@ namespace Renvefen.Framework
             {
                 s_Instance = new SaveManagerNull();
             }
+            else
+            {
+                switch (PlatformUtility.platform)
+                {
+                    case RuntimePlatform.WindowsPlayer:
+                    case RuntimePlatform.OSXPlayer:
+                    case RuntimePlatform.LinuxPlayer: s_Instance = new SaveManagerStandalone(); break;
+                    case RuntimePlatform.Android:
+                    case RuntimePlatform.IPhonePlayer: s_Instance = new SaveManagerPlayerPrefs(); break;
+                    case RuntimePlatform.Switch: s_Instance = new SaveManagerNindendoSwitch(); break;
+                }
+            }
 
             // In all cases where we were _unable_ to select a manager,
             // we will get rid of handling this from the calling functions,

@@ -27,7 +27,7 @@ public class RewardsHelper
 
         Vector3 newpos = new Vector3(orientation.x * y + targetPosition.x, camTransform.position.y, orientation.z * y + targetPosition.z);
 
-        CamControl.SetMode(CamMode.Free, new MovePosition(newpos, camTransform.rotation, Camera.main.fieldOfView), time);
+        CamControl.SetMode(CamMode.free, new MovePosition(newpos, camTransform.rotation, Camera.main.fieldOfView), time);
     }
 
     public void RewardCoins(Vector3 startPos, int amount)

@@ -1,0 +1,8 @@
+// where an item is
+public enum ItemState
+{
+	WorldItem,
+	ShelfItem,
+	InventoryItem,
+	Dragging
+}

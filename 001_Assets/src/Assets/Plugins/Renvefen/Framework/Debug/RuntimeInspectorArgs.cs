@@ -1,0 +1,8 @@
+namespace Renvefen.Framework
+{
+    //  Arguments of IRuntimeInspector.OnRuntimeInspectorGUI.
+    //
+    public class RuntimeInspectorArgs
+    {
+    }
+}

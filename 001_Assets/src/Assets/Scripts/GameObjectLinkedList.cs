@@ -1,0 +1,8 @@
+using UnityEngine;
+
+// the neighbouring boxes a swipe moves to
+public class GameObjectLinkedList : MonoBehaviour
+{
+	public GameObject prev;
+	public GameObject next;
+}

@@ -1,0 +1,5 @@
+// kind of an overlay
+public enum OverlayType
+{
+	standard
+}

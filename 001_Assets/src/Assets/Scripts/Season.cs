@@ -1,0 +1,5 @@
+// season of the seasonal objects
+public enum Season
+{
+	standard
+}

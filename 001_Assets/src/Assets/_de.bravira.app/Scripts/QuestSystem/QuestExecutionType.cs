@@ -1,0 +1,6 @@
+// when a quest action runs
+public enum QuestExecutionType
+{
+	OnQuestStart,
+	OnQuestFinished
+}

@@ -1,0 +1,8 @@
+// state of a quest
+public enum QuestState
+{
+	None = 0,
+	Starting,
+	InProgress,
+	Finished
+}

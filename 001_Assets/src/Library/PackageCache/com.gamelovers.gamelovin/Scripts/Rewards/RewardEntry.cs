@@ -1,0 +1,7 @@
+using System;
+
+// one reward of the DailyLoginRewards
+[Serializable]
+public class RewardEntry
+{
+}

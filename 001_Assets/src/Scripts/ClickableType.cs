@@ -1,0 +1,6 @@
+// kind of a clickable
+public enum ClickableType
+{
+	undef,
+	clipboard
+}

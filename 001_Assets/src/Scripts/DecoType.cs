@@ -1,0 +1,5 @@
+// kind of a deco object
+public enum DecoType
+{
+	standard
+}

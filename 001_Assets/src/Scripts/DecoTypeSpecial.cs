@@ -1,0 +1,6 @@
+// special function of a deco object
+public enum DecoTypeSpecial
+{
+	none,
+	music
+}

@@ -1,0 +1,8 @@
+namespace Renvefen.Framework
+{
+    //  Sent to reset the message system.
+    //
+    public struct ResetMessageSystemMessage : IMessage
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// result of matching an animal with a visitor
+public enum NpcMatchingResult
+{
+	success,
+	wrongAnimal,
+	badAnimalCondition
+}

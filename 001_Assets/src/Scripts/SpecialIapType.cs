@@ -1,0 +1,6 @@
+// special in-app purchases (the names are IAP ids and PlayerPrefs keys)
+public enum SpecialIapType
+{
+	adsFree,
+	fullVersionUpgrade
+}

@@ -1,0 +1,6 @@
+// result of a task update
+public enum TaskResult
+{
+	Running,
+	Success
+}

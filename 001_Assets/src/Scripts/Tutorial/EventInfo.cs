@@ -1,0 +1,4 @@
+// argument of PetworldTutorial.OnContinue
+public class EventInfo
+{
+}

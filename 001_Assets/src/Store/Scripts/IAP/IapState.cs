@@ -1,0 +1,11 @@
+namespace Store
+{
+    // state of an in-app item
+    public enum IapState
+    {
+        undef,
+        available,
+        purchased,
+        hidden
+    }
+}

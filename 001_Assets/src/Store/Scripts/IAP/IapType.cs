@@ -1,0 +1,9 @@
+namespace Store
+{
+    // kind of an in-app item
+    public enum IapType
+    {
+        item,
+        bundle
+    }
+}

@@ -1,0 +1,17 @@
+// the UI states
+public enum UIStateID
+{
+	undef,
+	savegames,
+	ingame,
+	box,
+	inBox,
+	clipboard,
+	shelf,
+	adoption,
+	adoptionInBox,
+	stroke,
+	play,
+	decoShop,
+	achievements
+}

@@ -1,0 +1,7 @@
+// how a UI state is entered
+public enum UIStateStyle
+{
+	standard,
+	crossfade,
+	additive
+}

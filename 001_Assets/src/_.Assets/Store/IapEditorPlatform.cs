@@ -1,0 +1,8 @@
+namespace Store
+{
+	// store the editor simulates
+	public enum IapEditorPlatform
+	{
+		google
+	}
+}

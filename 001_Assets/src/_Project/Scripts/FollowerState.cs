@@ -1,0 +1,9 @@
+// state of a TargetFollower
+public enum FollowerState
+{
+	WaitingForTarget,
+	Approaching,
+	IdleIn,
+	IdleLoop,
+	IdleOut
+}

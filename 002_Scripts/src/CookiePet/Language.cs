@@ -1,0 +1,6 @@
+// language of the LocalizationController
+public enum Language
+{
+	English,
+	German
+}

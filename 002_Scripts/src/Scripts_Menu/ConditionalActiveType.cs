@@ -1,0 +1,6 @@
+// condition of a ConditionalActive
+public enum ConditionalActiveType
+{
+	online,
+	offline
+}

@@ -1,0 +1,112 @@
+// Stand-in for UnityEngine.Mathf: float math helpers.
+using System;
+
+namespace UnityEngine
+{
+	public static class Mathf
+	{
+		public const float Infinity = float.PositiveInfinity;
+		public const float Rad2Deg = 57.29578f;
+		public const float Deg2Rad = 0.01745329f;
+
+		public static float Abs(float _f)
+		{
+			return Math.Abs(_f);
+		}
+
+		public static int Abs(int _value)
+		{
+			return Math.Abs(_value);
+		}
+
+		public static float Sin(float _f)
+		{
+			return (float)Math.Sin(_f);
+		}
+
+		public static float Cos(float _f)
+		{
+			return (float)Math.Cos(_f);
+		}
+
+		public static float Tan(float _f)
+		{
+			return (float)Math.Tan(_f);
+		}
+
+		public static float Atan2(float _y, float _x)
+		{
+			return (float)Math.Atan2(_y, _x);
+		}
+
+		public static float Sqrt(float _f)
+		{
+			return (float)Math.Sqrt(_f);
+		}
+
+		public static float Pow(float _f, float _p)
+		{
+			return (float)Math.Pow(_f, _p);
+		}
+
+		public static float Log10(float _f)
+		{
+			return (float)Math.Log10(_f);
+		}
+
+		public static float Min(float _a, float _b)
+		{
+			return _a < _b ? _a : _b;
+		}
+
+		public static int Min(int _a, int _b)
+		{
+			return _a < _b ? _a : _b;
+		}
+
+		public static float Max(float _a, float _b)
+		{
+			return _a > _b ? _a : _b;
+		}
+
+		public static int Max(int _a, int _b)
+		{
+			return _a > _b ? _a : _b;
+		}
+
+		public static float Clamp(float _value, float _min, float _max)
+		{
+			return _value < _min ? _min : _value > _max ? _max : _value;
+		}
+
+		public static int Clamp(int _value, int _min, int _max)
+		{
+			return _value < _min ? _min : _value > _max ? _max : _value;
+		}
+
+		public static float Clamp01(float _value)
+		{
+			return Clamp(_value, 0f, 1f);
+		}
+
+		public static float Lerp(float _a, float _b, float _t)
+		{
+			return _a + (_b - _a) * Clamp01(_t);
+		}
+
+		public static int RoundToInt(float _f)
+		{
+			return (int)Math.Round(_f);
+		}
+
+		public static int FloorToInt(float _f)
+		{
+			return (int)Math.Floor(_f);
+		}
+
+		public static int CeilToInt(float _f)
+		{
+			return (int)Math.Ceiling(_f);
+		}
+	}
+}
