@@ -46,6 +46,20 @@ public class IngameUI : UIGroup
         UpdateTutorialDirection();
     }
 
+	public override void Init () {
+		instance = this;
+		_visitorLogSpriteDefault = VisitorLogButton.image.sprite;
+		RewardedVideos.onShowHelperButton += OnShowHelperButton;
+		RewardedVideos.onShowDoctorButton += OnShowDoctorButton;
+		NpcManager.onNpcButtonVisibilityChanged += OnShowNpcButton;
+		SaveData.OnCoinsUpdated += OnCoinsUpdated;
+		DecoShop.onNewItems += notifierDecoShop.SetValue;
+		Achievements.onNewItems += notifierAchievements.SetValue;
+		Store.IngameStore.OnNewItemsChanged += notifierStore.SetValue;
+		Reset ();
+		base.Init ();
+	}
+
 	public override void Reset () {
 		OnCoinsUpdated (SaveData.coins);
 		OnShowHelperButton (false);
