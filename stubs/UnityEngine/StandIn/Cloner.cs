@@ -186,6 +186,9 @@ namespace UnityEngine.StandIn
 				return null;
 			if (_value is Object o)
 				return _map.TryGetValue(o, out object clone) ? clone : o;
+			// a listener wired to a method of an object in the clone (Unity's persistent call) calls the clone's
+			if (_value is Delegate d && d.Target is Object target && _map.TryGetValue(target, out object targetClone))
+				return Delegate.CreateDelegate(d.GetType(), targetClone, d.Method);
 			Type t = _value.GetType();
 			if (t.IsPrimitive || t.IsEnum || _value is string || _value is Delegate || _depth > 10)
 				return _value;
