@@ -198,7 +198,7 @@ namespace Renvefen.Framework
         {
             var sceneCount = sceneNames.Count;
 
-            GetSceneNames(sceneNames, false);
+            GetSceneNames(sceneNames, includeAddonScenes);
 
             for (int i = sceneNames.Count - 1; i >= sceneCount; i--)
             {

@@ -15,12 +15,16 @@ namespace Tests.Framework
 			Obj("Listener", null, typeof(AudioListener));
 		}
 
+		// a cue of one variation
 		internal static SoundCue Cue(params SoundConfig[] _configs)
 		{
-			SoundCue.Variation variation = new SoundCue.Variation();
-			variation.configs.AddRange(_configs);
+			return Cue(new[] { _configs });
+		}
+
+		static SoundCue Cue(SoundConfig[][] _variations)
+		{
 			SoundCue cue = ScriptableObject.CreateInstance<SoundCue>();
-			Set(cue, "m_Variations", new List<SoundCue.Variation> { variation });
+			Set(cue, "m_Variations", _variations.Select(c => new SoundCue.Variation { configs = c.ToList() }).ToList());
 			return cue;
 		}
 
@@ -58,6 +62,20 @@ namespace Tests.Framework
 				PlayerLoop.RunFor(1f);
 				Assert.Equal(0, ActiveSounds());
 			}
+		}
+
+		// each acquire plays the cue's next variation: all its configs together
+		[Fact]
+		public void CueVariationsTakeTurns()
+		{
+			SoundCue cue = Cue(new[]
+			{
+				new[] { new SoundConfig { inClip = Clip("a", 1f) } },
+				new[] { new SoundConfig { inClip = Clip("b", 1f) }, new SoundConfig { inClip = Clip("c", 1f) } }
+			});
+			for (int i = 0; i < 3; i++)
+				SoundManager.PlayOneShot(cue, Vector3.zero);
+			Assert.Equal("a,b,c,a", Played());
 		}
 
 		[Fact]

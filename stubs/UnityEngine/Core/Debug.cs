@@ -1,13 +1,16 @@
-// Stand-in for UnityEngine.Debug: log lines go to stdout (warnings "[Warning] ", errors "[Error] ").
+// Stand-in for UnityEngine.Debug: log lines go to stdout (warnings "[Warning] ", errors "[Error] "); a release build
+// unless PlayerLoop.SetDebugBuild makes it a development build.
 using System;
 
 namespace UnityEngine
 {
 	public static class Debug
 	{
+		internal static bool s_DebugBuild;
+
 		public static bool isDebugBuild
 		{
-			get { return false; }
+			get { return s_DebugBuild; }
 		}
 
 		public static void Log(object _message)

@@ -199,6 +199,12 @@ namespace UnityEngine.StandIn
 			Application.s_Offline = _offline;
 		}
 
+		// Debug.isDebugBuild: a development build
+		public static void SetDebugBuild(bool _debug)
+		{
+			Debug.s_DebugBuild = _debug;
+		}
+
 		// the active scene's root objects, and the DontDestroyOnLoad ones, in order
 		public static List<GameObject> GetRootObjects()
 		{
@@ -211,7 +217,7 @@ namespace UnityEngine.StandIn
 		}
 
 		// drops every object, scene, registry, the time and the input, so a test can start afresh
-		// (the data path, version and offline setting stay)
+		// (the data path, version, offline and debug-build settings stay)
 		public static void Reset()
 		{
 			Engine.Reset();

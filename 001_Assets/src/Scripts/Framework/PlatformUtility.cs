@@ -27,7 +27,7 @@ namespace Renvefen.Framework
 
                 var msg = new PlatformChangedMessage()
                 {
-                    previous = (RuntimePlatform)s_CachedPlatform,
+                    previous = platform,
                     platform = value
                 };
                 

@@ -1,0 +1,73 @@
+using Player;
+using Renvefen.Framework;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests.Framework
+{
+	// the GamePad on desktop reads the keyboard (and an Xbox 360 pad, which reports nothing here)
+	public class InputTests : FrameworkTest
+	{
+		public InputTests()
+		{
+			Obj("GamePad", null, typeof(GamePad));
+			PlayerLoop.RunFrame();
+		}
+
+		// the player's `key NAME` presses the key for one frame: one click (Escape: pause and cancel), then released
+		[Fact]
+		public void PlayerKeyCommandPressesTheKeyForOneFrame()
+		{
+			Program.Execute("key Escape");
+			Assert.Equal(2f / 30f, GamePad.menuPause.clickTime, 4);
+			Assert.Equal(2f / 30f, GamePad.menuCancel.clickTime, 4);
+			Assert.False(GamePad.menuPause.hold);
+			Assert.False(GamePad.anyInput);
+		}
+
+		// a click on the first frame, repeats from 0.75 s on, every 0.1 s
+		[Fact]
+		public void HeldKeyClicksOnceThenRepeats()
+		{
+			PlayerInput.keysHeld.Add(KeyCode.RightArrow);
+			int clicks = 0, repeats = 0, firstRepeat = -1;
+			for (int frame = 0; frame < 36; frame++)
+			{
+				PlayerLoop.RunFrame();
+				Assert.True(GamePad.menuRight.hold);
+				clicks += GamePad.menuRight.click ? 1 : 0;
+				if (frame > 0 && GamePad.menuRight.clickRepeat)
+				{
+					repeats++;
+					firstRepeat = firstRepeat < 0 ? frame : firstRepeat;
+				}
+			}
+			Assert.Equal(1, clicks);
+			Assert.Equal(22, firstRepeat);
+			Assert.InRange(repeats, 4, 5);
+		}
+
+		// game buttons and sticks count after 8 frames of running time (from the start, or after a pause); debug ones at once
+		[Fact]
+		public void GameInputWaitsForRunningFramesDebugInputDoesNot()
+		{
+			foreach (KeyCode key in new[] { KeyCode.D, KeyCode.W, KeyCode.UpArrow, KeyCode.Alpha1 })
+				PlayerInput.keysHeld.Add(key);
+			PlayerLoop.RunFrame();
+			Assert.Equal(new Vector2(1f, 1f), GamePad.menuAnalogStick);
+			Assert.Equal(new Vector2(1f, 1f), GamePad.debugAnalogStickL);
+			Assert.True(GamePad.debugA.hold);
+			Assert.False(GamePad.a.hold);
+			Assert.Equal(Vector2.zero, GamePad.analogStickL);
+			PlayerLoop.RunFor(0.3f);
+			Assert.True(GamePad.a.hold);
+			Assert.Equal(new Vector2(1f, 1f), GamePad.analogStickL);
+			Assert.Equal(new Vector2(0f, 1f), GamePad.dpad);
+			Time.timeScale = 0f;
+			PlayerLoop.RunFrame();
+			Assert.False(GamePad.a.hold);
+			Assert.Equal(Vector2.zero, GamePad.dpad);
+		}
+	}
+}
