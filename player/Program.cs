@@ -19,14 +19,21 @@ namespace Player
 		// game time run after each command, so that UI animations settle
 		const float kSettleSeconds = 1f;
 
-		// dotnet run --project player [-- --data DIR]; DIR defaults to ./playerdata
+		// dotnet run --project player [-- --data DIR] [--version V] [--offline] [--debug]; DIR defaults to ./playerdata;
+		// --version sets the app's version, --offline takes the device off the internet, --debug makes a development build
 		public static int Main(string[] _args)
 		{
 			string data = "playerdata";
-			for (int i = 0; i + 1 < _args.Length; i++)
+			for (int i = 0; i < _args.Length; i++)
 			{
-				if (_args[i] == "--data")
+				if (_args[i] == "--data" && i + 1 < _args.Length)
 					data = _args[++i];
+				else if (_args[i] == "--version" && i + 1 < _args.Length)
+					PlayerLoop.SetVersion(_args[++i]);
+				else if (_args[i] == "--offline")
+					PlayerLoop.SetOffline(true);
+				else if (_args[i] == "--debug")
+					PlayerLoop.SetDebugBuild(true);
 			}
 			Start(data);
 			string line;
@@ -159,7 +166,17 @@ namespace Player
 				Console.WriteLine("  " + c.GetType().Name + (b != null && !b.enabled ? " (disabled)" : ""));
 				foreach (FieldInfo f in Fields(c.GetType()))
 					Console.WriteLine(Cut("    " + f.Name + ": " + Short(f.GetValue(c), 0)));
+				Graphic graphic = c as Graphic;
+				if (graphic != null && Values(graphic.material) != null)
+					Console.WriteLine("    material: " + graphic.material.name + " " + Values(graphic.material));
 			}
+		}
+
+		// the values a material holds (nothing renders them), null when it holds none
+		static string Values(Material _material)
+		{
+			IDictionary<string, float> floats = (IDictionary<string, float>)typeof(Material).GetField("m_Floats", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_material);
+			return floats.Count == 0 ? null : "{" + string.Join(", ", floats.Select(kv => kv.Key + "=" + Short(kv.Value))) + "}";
 		}
 
 		// public and serialized fields, base classes first, the engine's own bases left out
@@ -193,7 +210,7 @@ namespace Player
 				return "[" + items.Count + "] " + string.Join(", ", items.Take(6).Select(i => Short(i, _depth + 1))) + (items.Count > 6 ? ", ..." : "");
 			}
 			Type type = _value.GetType();
-			if (type.IsPrimitive || type.IsEnum || type.Namespace == "UnityEngine" || type.Namespace == "System")
+			if (type.IsPrimitive || type.IsEnum || type.Namespace == "UnityEngine" || type.Namespace?.StartsWith("System") == true)
 				return Convert.ToString(_value, CultureInfo.InvariantCulture);
 			if (_depth > 1)
 				return type.Name;

@@ -13,17 +13,44 @@ public static class PlayerRun
 
 	public static string Run(string _dataDir, params string[] _commands)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet")
+		return RunWith(_dataDir, "en_US.UTF-8", new string[0], _commands);
+	}
+
+	// the device's language (LANG) and the player's options (--offline, --version V, --debug) given
+	public static string RunWith(string _dataDir, string _lang, string[] _options, params string[] _commands)
+	{
+		return Start(null, _dataDir, _lang, _options, _commands);
+	}
+
+	// on a date: the device's clock starts at _date ("2019-12-24 10:00:00"), set by Debian's faketime
+	public static string RunOn(string _date, string _dataDir, params string[] _commands)
+	{
+		return Start(_date, _dataDir, "en_US.UTF-8", new string[0], _commands);
+	}
+
+	static string Start(string _date, string _dataDir, string _lang, string[] _options, string[] _commands)
+	{
+		ProcessStartInfo start = new ProcessStartInfo(_date == null ? "dotnet" : "faketime")
 		{
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
 			RedirectStandardError = true,
 			UseShellExecute = false,
 		};
+		if (_date != null)
+		{
+			start.ArgumentList.Add("-f");
+			start.ArgumentList.Add("@" + _date);
+			start.ArgumentList.Add("dotnet");
+			start.Environment["FAKETIME_DONT_FAKE_MONOTONIC"] = "1";
+		}
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
 		start.ArgumentList.Add("--data");
 		start.ArgumentList.Add(_dataDir);
-		start.Environment["LANG"] = "en_US.UTF-8";
+		foreach (string option in _options)
+			start.ArgumentList.Add(option);
+		start.Environment["LANG"] = _lang;
+		start.Environment.Remove("LC_ALL");
 		using (Process player = Process.Start(start))
 		{
 			var errors = player.StandardError.ReadToEndAsync();

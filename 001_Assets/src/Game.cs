@@ -98,6 +98,7 @@ public class Game : MonoBehaviour
 
 		crossPromoWrapper.Init();
 		CrossPromo.CrossPromo.onButtonClick += PlayClickSound;
+		OptionsMenu.Init(PlayClickSound);
 
 		RewardedVideos.onHelperVideoShown += CleanAllBoxes;
 		RewardedVideos.onDoctorVideoShown += HealAllAnimals;

@@ -127,6 +127,7 @@ public class Inventory : UIGroup
 			switch (_newState)
 			{
 				case UIStateID.box:
+				case UIStateID.inBox:
 				case UIStateID.clipboard:
 				case UIStateID.shelf:
 				case UIStateID.play:

@@ -37,6 +37,13 @@ public class LocalizationController
 		}
 	}
 
+	// before the first scene wakes: the FontManager picks the language's font set, labels take its fonts
+	[RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+	static void Load()
+	{
+		FontManager.SetLocaChars(string.Concat(Instance.texts.Values), Instance.Language.ToString());
+	}
+
 	public string GetLocalizedValue(string _key)
 	{
 		bool found;

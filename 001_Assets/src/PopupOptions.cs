@@ -69,6 +69,7 @@ public class PopupOptions : Popup
                 break;
             case "services" :
                 GameServiceController.OnLoginButton();
+                UpdateButtons();
                 break;
             case "achievements":
                 GameServiceController.ShowAchivementboard();

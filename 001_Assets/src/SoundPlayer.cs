@@ -1,29 +1,37 @@
 using UnityEngine;
 using System;
+using Renvefen.Framework;
 
 [Serializable]
 public class SoundEntry
 {
 	public ESound		sound;
-	public AudioClip	clip;
+	public SoundCue		cue;
 }
 
-// plays the game's sounds on its AudioSource, one clip per ESound; silent while the sound option is off
+// plays the game's sounds through the framework's SoundManager, one cue per ESound; silent while the sound option is off
 public class SoundPlayer : MonoBehaviour
 {
 	public SoundEntry[]	sounds;
 
 	public static SoundPlayer Instance { get; private set; }
 
-	AudioSource source;
-
 	void Awake()
 	{
 		Instance = this;
-		source = GetComponent<AudioSource>();
 	}
 
 	public void Play(ESound _sound)
+	{
+		Play(_sound, transform.position);
+	}
+
+	public void Play(ESound _sound, string _variant)
+	{
+		Play(_sound);
+	}
+
+	public void Play(ESound _sound, Vector3 _pos)
 	{
 		if(Options.playSounds == false)
 			return;
@@ -32,20 +40,9 @@ public class SoundPlayer : MonoBehaviour
 		{
 			if(sounds[i].sound == _sound)
 			{
-				source.PlayOneShot(sounds[i].clip);
+				SoundManager.PlayOneShot(sounds[i].cue, _pos);
 				return;
 			}
 		}
-	}
-
-	public void Play(ESound _sound, string _variant)
-	{
-		Play(_sound);
-	}
-
-	// the sounds are not placed in space: the position is not used
-	public void Play(ESound _sound, Vector3 _pos)
-	{
-		Play(_sound);
 	}
 }

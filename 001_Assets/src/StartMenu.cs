@@ -36,6 +36,7 @@ public class StartMenu : UIGroup
         else
             MusicTheme.Play (false);
         
+        OptionsMenu.SetState(_show ? OptionsMenu.State.start : OptionsMenu.State.hide);
         base.Show(_show, _newState, _lastState, _instant);
     }
 

@@ -75,6 +75,7 @@ public class OutdoorArea : ClickTarget
 			return false;
 		
 		UISystem.SetState( UIStateID.play );
+		Inventory.SetAllowDrag( true );
 		
 		return true;
 	}

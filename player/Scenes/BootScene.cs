@@ -8,11 +8,13 @@ using static Player.Scenes.Build;
 namespace Player.Scenes
 {
 	// Scene 0: the QualitySetter with its request popup; it waits for the Resources asset "test", then loads scene 1.
-	// The SaveManager and the OnlineTester live here and stay loaded (DontDestroyOnLoad).
+	// The SaveManager and the OnlineTester live here and stay loaded (DontDestroyOnLoad), so do the FontManager,
+	// the options menu and the developer overlay (GameMenus.cs).
 	public static class BootScene
 	{
 		public static void Build()
 		{
+			GameScene.BootMenus();
 			Obj(null, "SaveManager", typeof(SaveManager));
 			Obj(null, "OnlineTester", typeof(OnlineTester));
 			Obj(null, "EventSystem", typeof(EventSystem));

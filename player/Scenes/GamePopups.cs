@@ -41,15 +41,15 @@ namespace Player.Scenes
 			{
 				options,
 				offer,
-				Window<Popup>(manager, "SimpleText", PopupType.simpleText, 1, 0, false),
+				Timed(Window<PopupTimed>(manager, "SimpleText", PopupType.simpleText, 1, 0, false), manager),
 				Window<Popup>(manager, "SimpleRequest", PopupType.simpleRequest, 1, 0, true),
 				Window<Popup>(manager, "IconText", PopupType.iconText, 1, 1, false),
 				Window<Popup>(manager, "BuyDeco", PopupType.buyDeco, 2, 1, true),
-				Window<Popup>(manager, "MatchSuccess", PopupType.matchSuccess, 1, 2, false),
-				Window<Popup>(manager, "DayReport", PopupType.dayReport, 1, 0, false),
-				Window<Popup>(manager, "Clockout", PopupType.clockout, 1, 0, true),
+				MatchSuccess(manager),
+				DayReport(manager),
+				Clockout(manager),
 				Window<Popup>(manager, "News", PopupType.news, 1, 0, true),
-				Window<Popup>(manager, "Rating", PopupType.rating, 4, 0, true),
+				Rating(manager),
 			};
 			return manager;
 		}

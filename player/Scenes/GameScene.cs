@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Renvefen.Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -25,6 +26,7 @@ namespace Player.Scenes
 			Game game = Obj(null, "Game", typeof(Game), typeof(AudioSource)).GetComponent<Game>();
 			game.cleanupSound = Clip("cleanup", 1.5f);
 			Managers(game);
+			Shop(game);
 
 			game.ingameStoreObject = Off(Store());
 
@@ -42,7 +44,9 @@ namespace Player.Scenes
 			GameObject rig = Obj(null, "CamRig", typeof(CamInterface), typeof(CamControl));
 			CamInterface cam = rig.GetComponent<CamInterface>();
 			cam.type = CamType.ortho;
-			cam.cam = Obj(rig, "Main Camera", typeof(Camera), typeof(AudioListener)).GetComponent<Camera>();
+			cam.cam = Obj(rig, "Main Camera", typeof(Camera)).GetComponent<Camera>();
+			// the listener hears from the box the player is in (ListenerControl)
+			Obj(cam.cam.gameObject, "Listener", typeof(AudioListener), typeof(ListenerControl));
 			CamControl control = rig.GetComponent<CamControl>();
 			control.cam = cam;
 			control.standardTargets = new[] { menu, start };
@@ -51,6 +55,7 @@ namespace Player.Scenes
 			Obj(null, "Options", typeof(Options));
 			Obj(null, "EventSystem", typeof(EventSystem));
 			UI(game);
+			GameTutorial.Build(game);
 			AsSaved(PlayerLoop.GetRootObjects());
 		}
 
@@ -73,42 +78,17 @@ namespace Player.Scenes
 
 			DayCycle dayCycle = Obj(parent, "DayCycle", typeof(DayCycle), typeof(CreateRandomAnimals)).GetComponent<DayCycle>();
 
-			NWOTutorial tutorial = Tutorial(parent);
+			NWOTutorial tutorial = Obj<NWOTutorial>(parent, "Tutorial");
 
 			Illnesses illnesses = Obj<Illnesses>(parent, "Illnesses");
+			InspectionCases(illnesses);
 			DecoContainer decos = Obj<DecoContainer>(parent, "DecoContainer");
 
 			_game.managerObjects = new[] { factory.gameObject, dayCycle.gameObject, tutorial.gameObject, illnesses.gameObject, decos.gameObject };
 
 			Obj(parent, "NpcManager", typeof(NpcManager));
-			Obj(parent, "MinigameManager", typeof(MinigameManager));
+			Minigames(Obj<MinigameManager>(parent, "MinigameManager"));
 			Obj(parent, "RewardedVideos", typeof(RewardedVideos));
-		}
-
-		// the tutorial with its quest sequencer (a quest per tutorial id), its setup and its cleanup sequencer
-		static NWOTutorial Tutorial(GameObject _parent)
-		{
-			NWOTutorial tutorial = Obj<NWOTutorial>(_parent, "Tutorial");
-			tutorial.questIDBoxEnabled = 1;
-			tutorial.questIdClickEnabled = 1;
-			tutorial.questIdEndDayEnabled = 1;
-			tutorial.questIdAllItemsEnabled = 1;
-			tutorial.questIdProfEnabled = 1;
-
-			SequencerWithStartIndex quests = Obj<SequencerWithStartIndex>(tutorial.gameObject, "Quests");
-			Set(tutorial, "_sequencer", quests);
-			Set(tutorial, "_setupSequencer", Obj<Sequencer>(tutorial.gameObject, "Setup"));
-			Set(tutorial, "_cleanupSequencer", Obj<Sequencer>(tutorial.gameObject, "Cleanup"));
-
-			// quest 0: the professor welcomes the player
-			TutorialSequenceTask quest = Obj<TutorialSequenceTask>(quests.gameObject, "Quest0");
-			Set(quest, "_tutorial", tutorial);
-			ShowTutorialPopupTask welcome = Obj<ShowTutorialPopupTask>(quest.gameObject, "Welcome");
-			Set(welcome, "_popupType", PopupType.iconText);
-			Set(welcome, "LocaID", "TUTORIAL_WELCOME");
-			Set(welcome, "IconProfessor", Art("professor"));
-			Set(Obj<WaitForPopupCloseTask>(quest.gameObject, "WaitWelcome"), "_showTutorialPopupTask", welcome);
-			return tutorial;
 		}
 
 		// the shelter's 3D objects the player taps: clickable colliders on layer 8
@@ -124,6 +104,8 @@ namespace Player.Scenes
 			endDay.exclamationMark = Obj(endDay.gameObject, "Exclamation");
 			endDay.locaID = "END_DAY";
 			_game.managerObjects[1].GetComponent<DayCycle>().endDayTrigger = endDay;
+			Animals(_game, shelter);
+			Visitors(_game, shelter);
 		}
 
 		static T Clickable<T>(GameObject _parent, string _name, ClickTargetType _type, Vector3 _pos) where T : ClickTarget
@@ -142,10 +124,16 @@ namespace Player.Scenes
 		{
 			GameObject audio = Obj(null, "Audio");
 			SoundPlayer player = Obj<SoundPlayer>(audio, "SoundPlayer");
-			Source(player.gameObject, null, false);
 			List<SoundEntry> sounds = new List<SoundEntry>();
 			foreach (ESound sound in System.Enum.GetValues(typeof(ESound)))
-				sounds.Add(new SoundEntry { sound = sound, clip = Clip(sound.ToString(), 0.5f) });
+			{
+				SoundCue cue = ScriptableObject.CreateInstance<SoundCue>();
+				cue.name = sound.ToString();
+				SoundCue.Variation variation = new SoundCue.Variation();
+				variation.configs.Add(new SoundConfig { inClip = Clip(sound.ToString(), 0.5f) });
+				Set(cue, "m_Variations", new List<SoundCue.Variation> { variation });
+				sounds.Add(new SoundEntry { sound = sound, cue = cue });
+			}
 			player.sounds = sounds.ToArray();
 
 			Source(Obj(audio, "Music", typeof(MusicTheme)), Clip("theme", 60f), true);

@@ -26,6 +26,7 @@ namespace Player.Scenes
 			StartMenu start = StartMenu(ui);
 			SavegameSelection saves = Savegames(ui);
 			IngameUI ingame = Ingame(ui);
+			AnimalAdoption adoption = Adoption(ui);
 			Inventory inventory = Inventory(ui);
 			DayCounterUI day = Group<DayCounterUI>(ui, "DayCounter");
 			Set(day, "_txtDayNumber", Label(day.gameObject, "Number", ""));
@@ -33,10 +34,10 @@ namespace Player.Scenes
 			coins.prefab = Obj(coins.gameObject, "Coin", typeof(Image));
 			DecoShop deco = DecoShop(ui);
 			Achievements achievements = Achievements(ui);
-			OverlaySwitcher overlay = Group<OverlaySwitcher>(ui, "Overlay");
-			overlay.variations = new[] { new OverlayPicture { editorID = "standard", type = OverlayType.standard, obj = Obj(overlay.gameObject, "Standard", typeof(Image)) } };
+			Overlay(ui);
 			system.popupManager = Popups(ui);
 			StoreUI(ui);
+			Menus(_game, ui, start, system.popupManager);
 
 			system.dragItemImage = Off(Obj<Image>(ui, "DragItem"));
 			system.dragItemText = Label(system.dragItemImage.gameObject, "Text", "");
@@ -54,13 +55,14 @@ namespace Player.Scenes
 				State("inBox", UIStateID.inBox, inventory),
 				State("clipboard", UIStateID.clipboard, inventory),
 				State("shelf", UIStateID.shelf, inventory),
-				State("adoption", UIStateID.adoption),
-				State("adoptionInBox", UIStateID.adoptionInBox),
+				State("adoption", UIStateID.adoption, adoption),
+				State("adoptionInBox", UIStateID.adoptionInBox, adoption),
 				State("stroke", UIStateID.stroke),
 				State("play", UIStateID.play, inventory),
 				State("decoShop", UIStateID.decoShop, deco),
 				State("achievements", UIStateID.achievements, achievements),
 			};
+			CareUI(ui, system.states);
 		}
 
 		static UIStateData State(string _editorID, UIStateID _id, params UIGroup[] _groups)
@@ -81,6 +83,7 @@ namespace Player.Scenes
 		{
 			Notifier notifier = Off(Obj<Notifier>(_parent.gameObject, "Notifier"));
 			notifier.text = Label(notifier.gameObject, "Count", "");
+			notifier.text.gameObject.AddComponent<IText>().fontType = FontType.counter;
 			return notifier;
 		}
 
@@ -99,11 +102,10 @@ namespace Player.Scenes
 			Btn(go, "BtnStart", () => menu.OnButton("start"));
 			Btn(go, "BtnOptions", () => menu.OnButton("options"));
 			menu.btnStore = Btn(go, "BtnStore", () => menu.OnButton("store"));
-			menu.notifierStore = Badge(menu.btnStore);
+			menu.notifierStore = HighlightBadge(menu.btnStore);
 			menu.btnCrosspromo = Btn(go, "BtnCrosspromo", () => menu.OnButton("crosspromo"));
 			menu.txtCrosspromoButton = Label(menu.btnCrosspromo.gameObject, "Label", "");
 			menu.notifierCrosspromo = Badge(menu.btnCrosspromo);
-			Obj(go, "Version", typeof(Text), typeof(VersionText));
 			return menu;
 		}
 
@@ -135,13 +137,14 @@ namespace Player.Scenes
 			hud.notifierStore = Badge(hud.btnStore);
 			hud.btnHelper = Btn(go, "BtnHelper", () => hud.OnButton("helper"));
 			hud.btnDoctor = Btn(go, "BtnDoctor", () => hud.OnButton("doctor"));
+			Btn(go, "BtnClockout", () => hud.OnButton("clockout"));
 			hud.VisitorLogButton = Btn(go, "BtnVisitors", () => hud.OnButton("npc"));
 			hud.VisitorLogButton.image.sprite = Art("visitorlog");
 			hud.VisitorLogText = Label(hud.VisitorLogButton.gameObject, "Count", "");
 			Set(hud, "_visitorLogSpriteComplete", Art("visitorlog_complete"));
 			Set(hud, "_visitorLogColorDefault", new Color(1f, 1f, 1f, 1f));
 			Set(hud, "_visitorLogColorComplete", new Color(0.5f, 1f, 0.5f, 1f));
-			Button offer = Off(Btn(go, "BtnSpecialOffer", null));
+			Button offer = Off(Btn(go, "BtnSpecialOffer", () => hud.OnButton("store")));
 			Set(hud, "_specialOfferButton", offer);
 			Set(hud, "_specialOfferText", Label(offer.gameObject, "Time", ""));
 
@@ -185,7 +188,8 @@ namespace Player.Scenes
 			shop.txtCoins = Label(go, "Coins", "");
 			GameObject scroll = Obj(go, "Scroll", typeof(ScrollRect));
 			shop.entryParent = Obj(scroll, "Grid", typeof(GridLayoutGroup)).transform;
-			shop.entryPrefab = Obj(go, "Entry", typeof(Image));
+			shop.entryPrefab = DecoEntry(go);
+			shop.items = DecoItems();
 			Btn(go, "BtnClose", shop.OnClose);
 			return shop;
 		}
@@ -203,7 +207,8 @@ namespace Player.Scenes
 			banner.visibleObject = Obj(banner.gameObject, "Visible");
 			banner.imgBanner = Obj<Image>(banner.visibleObject, "Image");
 			achievements.banner = banner;
-			achievements.entryPrefab = Obj(go, "Entry", typeof(Image));
+			achievements.entryPrefab = AchievementEntryPrefab(go);
+			achievements.achievements = AchievementInfos();
 			Btn(go, "BtnClose", achievements.OnClose);
 			return achievements;
 		}

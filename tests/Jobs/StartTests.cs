@@ -40,7 +40,7 @@ public class StartTests
 		string data = PlayerRun.NewDataDir();
 		string run = PlayerRun.Run(data, "click UI/Request/BtnYes",
 			"click UI/StartMenu/BtnOptions", "look", "click UI/Popups/Windows/Options/BtnClose", "look",
-			"click UI/StartMenu/BtnStart", "click UI/Popups/Windows/IconText/BtnClose",
+			"click UI/StartMenu/BtnStart", "click UI/Popups/Windows/IconText/BtnClose", "click UI/Popups/Windows/IconText/BtnClose",
 			"click UI/IngameUI/BtnHome", "look", "click UI/Popups/Windows/Options/BtnClose", "look");
 		string[] looks = run.Split("> look");
 		Assert.Contains("Options/BtnClose [button]", looks[1]);

@@ -55,6 +55,7 @@ namespace Store
 			{
 				instance.textCoins.text = IngameStore.coins.ToString();
 			}
+			IngameStore.OnCoinsUpdated += OnCoinsUpdate;
 		}
 
 		void Start()

@@ -56,6 +56,8 @@ public class IngameUI : UIGroup
 		DecoShop.onNewItems += notifierDecoShop.SetValue;
 		Achievements.onNewItems += notifierAchievements.SetValue;
 		Store.IngameStore.OnNewItemsChanged += notifierStore.SetValue;
+		Game.dayCycle.onDayUpdated += _day => Store.IngameStore.TryDisplayingSpecialOffer ();
+		_specialOfferUpdate = StartCoroutine (SpecialOfferUpdateRoutine ());
 		Reset ();
 		base.Init ();
 	}
