@@ -109,6 +109,7 @@ public class SceneInput : MonoBehaviour
         GameObject obj = Raycast(((UnityEngine.EventSystems.PointerEventData)_data).position.x, ((UnityEngine.EventSystems.PointerEventData)_data).position.y);
 
         IClickable item = (obj != null) ? obj.GetComponent<IClickable>() : null;
+        draggedClickable = item;
 
         onDragBegin(((UnityEngine.EventSystems.PointerEventData)_data).position, ((UnityEngine.EventSystems.PointerEventData)_data).delta, item);
     }
@@ -148,6 +149,7 @@ public class SceneInput : MonoBehaviour
         GameObject obj = Raycast(((UnityEngine.EventSystems.PointerEventData)_data).position.x, ((UnityEngine.EventSystems.PointerEventData)_data).position.y);
 
         onDragEnd(((UnityEngine.EventSystems.PointerEventData)_data).position, obj, draggedClickable);
+        draggedClickable = null;
     }
 
     public void OnDrag(UnityEngine.EventSystems.BaseEventData _data)
