@@ -9,7 +9,7 @@ namespace Player.Scenes
 {
 	// Scene 0: the QualitySetter with its request popup; it waits for the Resources asset "test", then loads scene 1.
 	// The SaveManager and the OnlineTester live here and stay loaded (DontDestroyOnLoad), so do the FontManager,
-	// the options menu and the developer overlay (GameMenus.cs).
+	// the options menu and the developer overlay (GameMenus.cs). The NewsRemover deletes an old version's news file.
 	public static class BootScene
 	{
 		public static void Build()
@@ -17,6 +17,7 @@ namespace Player.Scenes
 			GameScene.BootMenus();
 			Obj(null, "SaveManager", typeof(SaveManager));
 			Obj(null, "OnlineTester", typeof(OnlineTester));
+			Obj(null, "NewsRemover", typeof(NewsRemover));
 			Obj(null, "EventSystem", typeof(EventSystem));
 
 			QualitySetter setter = Obj<QualitySetter>(null, "QualitySetter");

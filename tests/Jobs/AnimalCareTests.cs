@@ -1,8 +1,5 @@
 using System.Linq;
-using System.Text;
-using Renvefen.Framework;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 // Issue 6, jobs 1-5: boxes, the shelf and the inventory, feeding, watering and cleaning, treats, touching.
@@ -16,18 +13,11 @@ public class AnimalCareTests
 	// with the goat bought, Billy arrives in Box2 on start
 	static string SavedGame(bool _goatBought = false)
 	{
-		string data = PlayerRun.NewDataDir();
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(data);
-		SaveData.Create(0);
-		SaveData.currentData.tutorialQuestId = 999;
-		SaveData.currentData.maxAnimalId = 2;
-		SaveData.currentData.animalData = new[] { Dog(0, 4, 3, 5, 5, 10), Dog(1, 5, 4, 4, 6, 0) };
-		new SaveManagerStandalone().Save(SaveData.GetSaveFileName(0), Encoding.UTF8.GetBytes(JsonUtility.ToJson(SaveData.currentData)));
-		if (_goatBought)
-			PlayerPrefs.SetString(Store.IngameStore.savekeyNew, "0;goat;1;");
-		PlayerLoop.SetDataPath(old);
-		return data;
+		return SavedGames.Write(1, _goatBought, s =>
+		{
+			s.maxAnimalId = 2;
+			s.animalData = new[] { Dog(0, 4, 3, 5, 5, 10), Dog(1, 5, 4, 4, 6, 0) };
+		});
 	}
 
 	static AnimalSaveData Dog(int _id, int _weight, int _furcare, int _activity, int _attitude, int _health)

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
-using Renvefen.Framework;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 // Issue 6, jobs 6-9: stroke and brush, the clipboard and illnesses, the door and the ball game outdoors, the music
@@ -20,32 +17,18 @@ public class CareGamesTests
 	// an allergy) in Box1, the radio and the gramophone bought; written as the game writes it
 	static string SavedGame()
 	{
-		string data = PlayerRun.NewDataDir();
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(data);
-		SaveData.Create(0);
-		SaveData.currentData.tutorialQuestId = 999;
-		SaveData.currentData.maxAnimalId = 2;
-		SaveData.currentData.animalData = new[] { Animal(0, 4, 3, 5, 5, 10), Animal(1, 5, 4, 4, 6, 0) };
-		SaveData.currentData.decoItems = new[] { "radio", "gramophone" }.Select(id => { DecoItemSavedata d = new DecoItemSavedata(); d.SetData(id, true, true); return d; }).ToArray();
-		new SaveManagerStandalone().Save(SaveData.GetSaveFileName(0), Encoding.UTF8.GetBytes(JsonUtility.ToJson(SaveData.currentData)));
-		PlayerLoop.SetDataPath(old);
-		return data;
+		return SavedGames.Write(1, false, s =>
+		{
+			s.maxAnimalId = 2;
+			s.animalData = new[] { Animal(0, 4, 3, 5, 5, 10), Animal(1, 5, 4, 4, 6, 0) };
+			s.decoItems = new[] { "radio", "gramophone" }.Select(id => { DecoItemSavedata d = new DecoItemSavedata(); d.SetData(id, true, true); return d; }).ToArray();
+		});
 	}
 
 	static AnimalSaveData Animal(int _id, int _weight, int _furcare, int _activity, int _attitude, int _health)
 	{
 		Properties p = new Properties { animalType = AnimalType.Dog, weight = _weight, furcare = _furcare, activity = _activity, attitude = _attitude, health = _health };
 		return new AnimalSaveData { prefabId = _id, id = _id, properties = p, fill = new int[11] };
-	}
-
-	static SaveData Saved(string _data)
-	{
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(_data);
-		byte[] bytes = new SaveManagerStandalone().Load(SaveData.GetSaveFileName(0));
-		PlayerLoop.SetDataPath(old);
-		return JsonUtility.FromJson<SaveData>(Encoding.UTF8.GetString(bytes));
 	}
 
 	// the saved game continued, then the commands (a string[] stands for its commands); what each printed, in order
@@ -109,7 +92,7 @@ public class CareGamesTests
 		Assert.DoesNotContain("BtnCheckup", s[9]);
 		Assert.DoesNotContain("Quiz", s[9]);
 		Assert.Contains("HEALED/BtnRedeem [button]", s[14]);
-		Assert.True(Saved(data).animalData[1].checkedToday);
+		Assert.True(SavedGames.Read(data).animalData[1].checkedToday);
 	}
 
 	[Fact]
@@ -138,7 +121,7 @@ public class CareGamesTests
 		Assert.Contains("no object Minigame_PlayOutdoor", s[10]);
 		Assert.Contains("sprite: ball", s[11]);
 		Assert.Contains("OUTSIDE/BtnRedeem [button]", s[14]);
-		Assert.True(Saved(data).animalData[0].hasPlayedToday);
+		Assert.True(SavedGames.Read(data).animalData[0].hasPlayedToday);
 	}
 
 	[Fact]

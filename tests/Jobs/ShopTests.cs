@@ -1,6 +1,4 @@
-using System.Text;
 using Player.Scenes;
-using Renvefen.Framework;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.StandIn;
@@ -20,25 +18,7 @@ public class ShopTests
 	// a data folder whose slot 0 holds a game past the tutorial on _day with _animals, written as the game writes it
 	internal static string SavedGame(int _day, params AnimalSaveData[] _animals)
 	{
-		string data = PlayerRun.NewDataDir();
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(data);
-		SaveData.Create(0);
-		SaveData.currentData.day = _day;
-		SaveData.currentData.tutorialQuestId = 999;
-		SaveData.currentData.animalData = _animals;
-		new SaveManagerStandalone().Save(SaveData.GetSaveFileName(0), Encoding.UTF8.GetBytes(JsonUtility.ToJson(SaveData.currentData)));
-		PlayerLoop.SetDataPath(old);
-		return data;
-	}
-
-	static SaveData Saved(string _data)
-	{
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(_data);
-		SaveData saved = SaveData.Read(0);
-		PlayerLoop.SetDataPath(old);
-		return saved;
+		return SavedGames.Write(_day, false, s => s.animalData = _animals);
 	}
 
 	static string Run(string _data, string[] _first, params string[] _then)
@@ -148,7 +128,7 @@ public class ShopTests
 		Assert.Contains("UI/Store/Coins \"0\"", looks[6]);
 		Assert.Contains("UI/IngameUI/Coins/Count \"0\"", looks[6]);
 		Assert.DoesNotContain("Selection/BtnBuyCoins", looks[6]);
-		Assert.Contains(Saved(data).animalData, a => a.properties.animalType == AnimalType.Goat);
+		Assert.Contains(SavedGames.Read(data).animalData, a => a.properties.animalType == AnimalType.Goat);
 
 		string again = PlayerRun.Run(data, "click UI/StartMenu/BtnStore", "look");
 		Assert.Contains("Entry(Clone)/Bought/Text \"Bought\"", again);
@@ -174,7 +154,7 @@ public class ShopTests
 		Assert.Contains("fill: 1", looks[5]);
 		Assert.Contains("fill: 1", looks[6]);
 		Assert.Contains("[IronSource] rewarded video RewardedVideoDoctor", run);
-		Assert.Equal(Properties.healthChecked, Saved(data).animalData[0].properties.health);
+		Assert.Equal(Properties.healthChecked, SavedGames.Read(data).animalData[0].properties.health);
 	}
 
 	[Fact]

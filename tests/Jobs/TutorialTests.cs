@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
-using Renvefen.Framework;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -16,28 +14,6 @@ public class TutorialTests
 	static readonly string[] NewGame = { "click UI/Request/BtnYes", "click UI/StartMenu/BtnStart" };
 	// to quest 4, at the shelf: the welcome, Lucky's arrival, his box, the popup there, then the shelf
 	static readonly string[] ToTheShelf = NewGame.Concat(new[] { Close, Close, "tap " + Box, Close, Leave, Shelf, Wait }).ToArray();
-
-	// a data folder whose slot 0 holds a new game at tutorial quest _quest, written as the game writes it
-	static string SavedGame(int _quest)
-	{
-		string data = PlayerRun.NewDataDir();
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(data);
-		SaveData.Create(0);
-		SaveData.currentData.tutorialQuestId = _quest;
-		new SaveManagerStandalone().Save(SaveData.GetSaveFileName(0), Encoding.UTF8.GetBytes(JsonUtility.ToJson(SaveData.currentData)));
-		PlayerLoop.SetDataPath(old);
-		return data;
-	}
-
-	static SaveData Saved(string _data)
-	{
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(_data);
-		byte[] bytes = new SaveManagerStandalone().Load(SaveData.GetSaveFileName(0));
-		PlayerLoop.SetDataPath(old);
-		return JsonUtility.FromJson<SaveData>(Encoding.UTF8.GetString(bytes));
-	}
 
 	static string[] Looks(string _run)
 	{
@@ -103,7 +79,7 @@ public class TutorialTests
 	{
 		string data = PlayerRun.NewDataDir();
 		PlayerRun.Run(data, ToTheShelf.Concat(new[] { "tap Shelter/Shelf/Items/Food/Collider", "quit" }).ToArray());
-		Assert.Equal(4, Saved(data).tutorialQuestId);
+		Assert.Equal(4, SavedGames.Read(data).tutorialQuestId);
 
 		string again = PlayerRun.Run(data, "click UI/StartMenu/BtnStart", Continue, Wait, "look", "look Game/Tutorial/Quests/Quest4",
 			"look UI/Inventory/Slot0/Item", Shelf, Wait, "tap Shelter/Shelf/Items/Water/Collider", "look");
@@ -118,7 +94,7 @@ public class TutorialTests
 	[Fact]
 	public void TheEndUnlocksTheGameAndALaterStartDoesNotRunItAgain()
 	{
-		string data = SavedGame(17);
+		string data = SavedGames.Write(1, false, _save => _save.tutorialQuestId = 17);
 		string run = PlayerRun.Run(data, "click UI/Request/BtnYes", "click UI/StartMenu/BtnStart", Continue, Wait, "look", "tap Shelter/Professor", "look", Arrow,
 			"tap Shelter/EndDay", "wait 2", "look", Arrow, "click UI/Popups/Windows/Clockout/BtnYes", "look", "click UI/Popups/Windows/DayReport/BtnClose",
 			"click UI/IngameUI/BtnAchievements", "look UI/Achievements/Scroll/List/TUTORIAL/BtnRedeem");
@@ -136,12 +112,13 @@ public class TutorialTests
 		Assert.Contains("Arrow: inactive", l[4]);
 		Assert.Contains("DayCounter/Number \"2\"", l[5]);
 		Assert.Contains("TUTORIAL/BtnRedeem: active", l[6]);
-		Assert.Equal(999, Saved(data).tutorialQuestId);
+		Assert.Equal(999, SavedGames.Read(data).tutorialQuestId);
 
 		string again = PlayerRun.Run(data, "click UI/StartMenu/BtnStart", Continue, "click UI/Popups/Windows/News/BtnClose", Wait, "look",
 			"tap Shelter/Professor", "look");
 		l = Looks(again);
 		Assert.DoesNotContain("TutorialHint", l[0]);
+		Assert.DoesNotContain("IconText", l[0]);
 		Assert.Contains("UI/IngameUI/BtnDeco [button]", l[0]);
 		Assert.Contains("UI/IngameUI/BtnClockout [button]", l[0]);
 		Assert.Matches("IconText/Text0 \"[^\"]+\"", l[1]);
@@ -184,7 +161,7 @@ public class TutorialTests
 	[Fact]
 	public void AQuestChainInTheGameSceneRunsOnTheGamesOwnEventsOnceSetQuestActiveIsCalled()
 	{
-		string data = SavedGame(999);
+		string data = SavedGames.Write(1, false, _save => { });
 		string old = Application.persistentDataPath;
 		try
 		{
@@ -238,7 +215,7 @@ public class TutorialTests
 			Assert.Equal(99, SaveData.currentData.tutorialQuestId);
 			Assert.True(SaveData.currentData.npcsEnabled);
 			Assert.Equal(0, SaveData.currentData.specialNpcId);
-			Assert.Equal(99, Saved(data).tutorialQuestId);
+			Assert.Equal(99, SavedGames.Read(data).tutorialQuestId);
 			Assert.False(handler.enabled);
 			Assert.Contains("TUTORIAL/BtnRedeem: active", Execute("click UI/IngameUI/BtnAchievements", "look UI/Achievements/Scroll/List/TUTORIAL/BtnRedeem"));
 		}

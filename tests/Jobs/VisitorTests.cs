@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using System.Text;
-using Renvefen.Framework;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 // Issue 7: visitors and adoptions, the end of the day, the daily present, seasonal gifts, rating and feedback.
@@ -27,20 +24,7 @@ public class VisitorTests
 	// _setup fills in the rest; with the goat bought its goat (Billy, condition 0.7) arrives in its box on start
 	static string SavedGame(int _day, bool _goatBought, Action<SaveData> _setup)
 	{
-		string data = PlayerRun.NewDataDir();
-		string old = Application.persistentDataPath;
-		PlayerLoop.SetDataPath(data);
-		SaveData.Create(0);
-		SaveData save = SaveData.currentData;
-		save.day = _day;
-		save.tutorialQuestId = 999;
-		save.npcsEnabled = true;
-		_setup(save);
-		new SaveManagerStandalone().Save(SaveData.GetSaveFileName(0), Encoding.UTF8.GetBytes(JsonUtility.ToJson(save)));
-		if (_goatBought)
-			PlayerPrefs.SetString(Store.IngameStore.savekeyNew, "0;goat;1;");
-		PlayerLoop.SetDataPath(old);
-		return data;
+		return SavedGames.Write(_day, _goatBought, s => { s.npcsEnabled = true; _setup(s); });
 	}
 
 	// today's visitors by id, the first ones already handled
