@@ -14,7 +14,7 @@ namespace DeadMosquito.AndroidGoodies
 		public class PermissionRequestResult
 		{
 			public PermissionStatus Status { get; private set; }
-			public bool ShouldShowRequestPermissionRationale { get; private set; }
+			public bool ShouldShowRequestPermissionRationale { get; }
 
 			internal PermissionRequestResult(PermissionStatus _status)
 			{

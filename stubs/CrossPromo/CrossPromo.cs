@@ -1,4 +1,4 @@
-// Stand-in for the closed CrossPromo plugin (shapes from its callers): Init keeps the options; there are
+// Stand-in for the closed CrossPromo plugin (shapes from its callers): Init logs the id; there are
 // never banners, so LoadSingleBanner and Show answer noBannersAvailable; onButtonClick is never raised.
 using System;
 using UnityEngine;
@@ -37,13 +37,10 @@ namespace CrossPromo
 
 	public static class CrossPromo
 	{
-		static Options s_Options;
-
 		public static event Action onButtonClick;
 
 		public static void Init(Options _options)
 		{
-			s_Options = _options;
 			Debug.Log("[CrossPromo] Init " + _options.id);
 		}
 

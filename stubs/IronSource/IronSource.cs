@@ -27,7 +27,7 @@ public class IronSource
 	public void showRewardedVideo(string _placementName)
 	{
 		UnityEngine.Debug.Log("[IronSource] rewarded video " + _placementName);
-		IronSourceEvents.Later(() => IronSourceEvents.ReportRewardedVideo(new IronSourcePlacement(_placementName)));
+		IronSourceEvents.Later(() => IronSourceEvents.ReportRewardedVideo(new IronSourcePlacement()));
 	}
 
 	public void loadInterstitial()
@@ -61,15 +61,4 @@ public class IronSourceError
 
 public class IronSourcePlacement
 {
-	readonly string m_PlacementName;
-
-	public IronSourcePlacement(string _placementName)
-	{
-		m_PlacementName = _placementName;
-	}
-
-	public string getPlacementName()
-	{
-		return m_PlacementName;
-	}
 }

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
 	public enum AnimatorControllerParameterType
 	{
-		Bool = 4,
-		Trigger = 9
 	}
 
 	public struct AnimatorStateInfo
@@ -150,16 +148,11 @@ namespace UnityEngine
 
 		RuntimeAnimatorController.State FindNextState()
 		{
-			// any-state transitions first (never into the current state), then the current state's own
-			for (int pass = 0; pass < 2; pass++)
+			foreach (RuntimeAnimatorController.Transition transition in m_Controller.transitions)
 			{
-				foreach (RuntimeAnimatorController.Transition transition in m_Controller.transitions)
+				if (transition.from == m_State.name && Holds(transition))
 				{
-					bool from = pass == 0 ? transition.from == null && transition.to != m_State.name : transition.from == m_State.name;
-					if (from && Holds(transition))
-					{
-						return m_Controller.FindState(transition.to);
-					}
+					return m_Controller.FindState(transition.to);
 				}
 			}
 			return null;

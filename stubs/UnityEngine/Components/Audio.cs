@@ -7,9 +7,7 @@ namespace UnityEngine
 {
 	public enum AudioRolloffMode
 	{
-		Logarithmic,
-		Linear,
-		Custom
+		Logarithmic
 	}
 
 	public class AudioClip : Object

@@ -8,17 +8,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
-		public Material()
-		{
-		}
-
-		public Material(Material _source)
-		{
-			name = _source.name;
-			mainTexture = _source.mainTexture;
-			m_Floats = new Dictionary<string, float>(_source.m_Floats);
-		}
-
 		public void SetFloat(string _name, float _value)
 		{
 			m_Floats[_name] = _value;

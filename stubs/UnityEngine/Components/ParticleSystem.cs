@@ -36,7 +36,6 @@ namespace UnityEngine
 
 			public MinMaxCurve rateOverTime
 			{
-				get { return m_System.m_RateOverTime; }
 				set { m_System.m_RateOverTime = value; }
 			}
 		}

@@ -20,36 +20,16 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		Material m_Material;
-		// m_Material is this renderer's own copy
-		bool m_Instanced;
 
 		public Material sharedMaterial
 		{
 			get { return m_Material; }
-			set
-			{
-				m_Material = value;
-				m_Instanced = false;
-			}
 		}
 
-		// as Unity: reading it gives this renderer its own copy of the shared material
 		public Material material
 		{
-			get
-			{
-				if (m_Material != null && !m_Instanced)
-				{
-					m_Material = new Material(m_Material);
-					m_Instanced = true;
-				}
-				return m_Material;
-			}
-			set
-			{
-				m_Material = value;
-				m_Instanced = true;
-			}
+			get { return m_Material; }
+			set { m_Material = value; }
 		}
 	}
 

@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		internal class Transition
 		{
-			// null: from any state
 			public string from;
 			public string to;
 			public Condition condition;
@@ -32,7 +31,7 @@ namespace UnityEngine
 		}
 
 		internal readonly List<State> states = new List<State>();
-		// checked in the order added, any-state transitions before the current state's
+		// checked in the order added
 		internal readonly List<Transition> transitions = new List<Transition>();
 
 		public void AddState(string _name, float _length, params StateMachineBehaviour[] _behaviours)
@@ -56,18 +55,6 @@ namespace UnityEngine
 		public void AddExitTransition(string _from, string _to)
 		{
 			Add(_from, _to, Condition.ExitTime, null, true);
-		}
-
-		// from any other state to _to when the bool parameter _boolParam is _value
-		public void AddAnyStateTransition(string _to, string _boolParam, bool _value)
-		{
-			Add(null, _to, Condition.Bool, _boolParam, _value);
-		}
-
-		// from any other state to _to when _trigger is set (the transition consumes it)
-		public void AddAnyStateTriggerTransition(string _to, string _trigger)
-		{
-			Add(null, _to, Condition.Trigger, _trigger, true);
 		}
 
 		void Add(string _from, string _to, Condition _condition, string _parameter, bool _value)

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		// the enumerator it was started with, and the nested ones it is running
-		internal IEnumerator m_Routine;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal int m_WaitKind;
 		internal double m_WaitUntil;

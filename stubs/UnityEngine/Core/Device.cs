@@ -30,8 +30,6 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		internal static int s_Level = 2;
-
 		public static string[] names
 		{
 			get { return new[] { "low", "medium", "high" }; }
@@ -39,7 +37,6 @@ namespace UnityEngine
 
 		public static void SetQualityLevel(int _index)
 		{
-			s_Level = _index;
 		}
 	}
 

@@ -14,11 +14,6 @@ namespace UnityEngine
 			return Math.Abs(_f);
 		}
 
-		public static int Abs(int _value)
-		{
-			return Math.Abs(_value);
-		}
-
 		public static float Sin(float _f)
 		{
 			return (float)Math.Sin(_f);
@@ -52,11 +47,6 @@ namespace UnityEngine
 		public static float Log10(float _f)
 		{
 			return (float)Math.Log10(_f);
-		}
-
-		public static float Min(float _a, float _b)
-		{
-			return _a < _b ? _a : _b;
 		}
 
 		public static int Min(int _a, int _b)

@@ -21,14 +21,5 @@ namespace UnityEngine
 			if (_routine != null)
 				Engine.StopCoroutine(_routine);
 		}
-
-		public void StopCoroutine(IEnumerator _routine)
-		{
-			foreach (Coroutine co in m_Coroutines.ToArray())
-			{
-				if (co.m_Routine == _routine)
-					Engine.StopCoroutine(co);
-			}
-		}
 	}
 }

@@ -66,24 +66,9 @@ namespace UnityEngine
 			return !IsNull(_o);
 		}
 
-		public static Object Instantiate(Object _original)
-		{
-			return Cloner.Instantiate(_original, null);
-		}
-
 		public static T Instantiate<T>(T _original) where T : Object
 		{
 			return (T)Cloner.Instantiate(_original, null);
-		}
-
-		public static T Instantiate<T>(T _original, Transform _parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(_original, _parent);
-		}
-
-		public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation) where T : Object
-		{
-			return (T)Cloner.Instantiate(_original, null, _position, _rotation);
 		}
 
 		public static void Destroy(Object _obj, float _delay = 0f)

@@ -62,7 +62,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
-			set { this = Euler(value.x, value.y, value.z); }
 		}
 
 		static float Degrees(double _radians)

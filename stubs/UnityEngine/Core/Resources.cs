@@ -19,11 +19,6 @@ namespace UnityEngine
 			m_Bytes = _bytes;
 		}
 
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
-		}
-
 		public string text
 		{
 			get { return new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF'); }

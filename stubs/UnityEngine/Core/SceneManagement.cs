@@ -30,15 +30,6 @@ namespace UnityEngine.SceneManagement
 		{
 			PlayerLoop.s_PendingScene = _sceneBuildIndex;
 		}
-
-		public static void LoadScene(string _sceneName)
-		{
-			foreach (KeyValuePair<int, KeyValuePair<string, System.Action>> s in PlayerLoop.s_Scenes)
-			{
-				if (s.Value.Key == _sceneName)
-					PlayerLoop.s_PendingScene = s.Key;
-			}
-		}
 	}
 
 	public static class SceneUtility

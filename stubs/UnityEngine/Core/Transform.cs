@@ -149,7 +149,6 @@ namespace UnityEngine
 
 		public Quaternion localRotation
 		{
-			get { return m_LocalRotation; }
 			set { m_LocalRotation = value; }
 		}
 
@@ -250,25 +249,6 @@ namespace UnityEngine
 
 		internal RectTransform()
 		{
-		}
-
-		// anchors and pivot keep anchoredPosition when changed, as in Unity
-		public Vector2 anchorMin
-		{
-			get { return m_AnchorMin; }
-			set { Vector2 ap = anchoredPosition; m_AnchorMin = value; anchoredPosition = ap; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return m_AnchorMax; }
-			set { Vector2 ap = anchoredPosition; m_AnchorMax = value; anchoredPosition = ap; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return m_Pivot; }
-			set { Vector2 ap = anchoredPosition; m_Pivot = value; anchoredPosition = ap; }
 		}
 
 		public Vector2 sizeDelta

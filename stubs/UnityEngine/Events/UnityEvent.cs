@@ -21,11 +21,6 @@ namespace UnityEngine.Events
 			m_Listeners.Remove(_call);
 		}
 
-		public void RemoveAllListeners()
-		{
-			m_Listeners.Clear();
-		}
-
 		public void Invoke()
 		{
 			// a copy: a listener may remove itself while called
@@ -43,16 +38,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> _call)
 		{
 			m_Listeners.Add(_call);
-		}
-
-		public void RemoveListener(UnityAction<T0> _call)
-		{
-			m_Listeners.Remove(_call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			m_Listeners.Clear();
 		}
 
 		public void Invoke(T0 _arg0)

@@ -305,7 +305,7 @@ namespace UnityEngine.StandIn
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + _owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_Owner = _owner, m_Routine = _routine };
+			Coroutine co = new Coroutine { m_Owner = _owner };
 			co.m_Stack.Push(_routine);
 			_owner.m_Coroutines.Add(co);
 			s_Coroutines.Add(co);

@@ -156,12 +156,6 @@ namespace UnityEngine.StandIn
 			SendToLive("OnApplicationQuit");
 		}
 
-		// the app goes to the background (true) or comes back (false): OnApplicationPause
-		public static void Pause(bool _paused)
-		{
-			SendToLive("OnApplicationPause", _paused);
-		}
-
 		static void SendToLive(string _message, params object[] _args)
 		{
 			foreach (MonoBehaviour mb in Engine.s_Behaviours.ToArray())
@@ -229,7 +223,6 @@ namespace UnityEngine.StandIn
 			PlayerPrefs.Reset();
 			Resources.Reset();
 			Application.targetFrameRate = -1;
-			QualitySettings.s_Level = 2;
 			PlayerInput.pointerTarget = null;
 			PlayerInput.pointerPosition = Vector3.zero;
 			PlayerInput.pointerHeld = false;

@@ -19,7 +19,6 @@ namespace UnityEngine.UI
 		public Image image
 		{
 			get { return targetGraphic as Image; }
-			set { targetGraphic = value; }
 		}
 	}
 
