@@ -244,7 +244,7 @@ namespace Player
 			return null;
 		}
 
-		// an object the pointer can reach: active, and no UI group it is in is hidden
+		// an object the pointer can reach: active, no UI group it is in is hidden, and not behind the camera
 		static GameObject FindActive(string _path)
 		{
 			GameObject go = Find(_path);
@@ -260,6 +260,11 @@ namespace Player
 					Console.WriteLine(_path + " is not on screen: " + t.name + " is hidden");
 					return null;
 				}
+			}
+			if (go != null && !(go.transform is RectTransform) && Camera.main != null && Camera.main.WorldToScreenPoint(go.transform.position).z <= 0f)
+			{
+				Console.WriteLine(_path + " is not on screen: it is behind the camera");
+				return null;
 			}
 			return go;
 		}

@@ -101,6 +101,7 @@ namespace Renvefen.Framework
 
                     if (sound.transform.parent != transform)
                     {
+                        sound.gameObject.SetActive(false);
                         sound.transform.SetParent(transform, false);
                     }
                 }
@@ -171,7 +172,7 @@ namespace Renvefen.Framework
 
                     if (m_Reparent.Count > 0)
                     {
-                        m_Reparent.Remove(sound);
+                        if (m_Reparent.Remove(sound)) sound.transform.SetParent(transform, false);
                     }
 
                     sound.Setup(sound_cfg, position);

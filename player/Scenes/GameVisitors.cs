@@ -97,8 +97,8 @@ namespace Player.Scenes
 
 		static Popup Clockout(PopupManager _manager)
 		{
-			Popup popup = Window<Popup>(_manager, "Clockout", PopupType.clockout, 1, 0, true);
-			popup.texts[0].gameObject.AddComponent<LocaText>().id = "CLOCKOUT_QUESTION";
+			Popup popup = Window<Popup>(_manager, "Clockout", PopupType.clockout, 1, 0, false);
+			popup.texts[0].gameObject.AddComponent<LocaText>().id = "CLOCKOUT";
 			return popup;
 		}
 

@@ -112,6 +112,18 @@ namespace Tests.Framework
 			Assert.Equal(2, GameObject.Find("Zzz_EffectManager").transform.childCount);
 		}
 
+		// an effect's sound that ended is the next one-shot's instance: it plays on when the effect goes back to the pool
+		[Fact]
+		public void OneShotOnTheInstanceAnEffectsSoundEndedPlaysPastTheEffect()
+		{
+			EffectManager.Acquire(Prefab(_cue: SoundTests.Cue(new SoundConfig { inClip = SoundTests.Clip("tick", 0.2f) })), Vector3.zero, Quaternion.identity).Play();
+			while (Object.FindObjectsOfType(FrameworkType("SoundInstance")).Length > 0)
+				PlayerLoop.RunFrame();
+			SoundManager.PlayOneShot(SoundTests.Cue(new SoundConfig { inClip = SoundTests.Clip("meow", 2f) }), Vector3.zero);
+			PlayerLoop.RunFor(1.5f);
+			Assert.Single(Object.FindObjectsOfType(FrameworkType("SoundInstance")));
+		}
+
 		[Fact]
 		public void StoppingAnEffectEndsItsLoopingSoundAsAuthored()
 		{

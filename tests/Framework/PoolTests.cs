@@ -49,6 +49,12 @@ namespace Tests.Framework
 			GameObjectPool.Return(first);
 			Assert.Same(first, GameObjectPool.TryAcquire(prefab));
 			Assert.Equal(2, Pool.childCount);
+
+			// a limit set in code caps as the prefab's own does
+			GameObject plate = Prefab();
+			GameObjectPool.LimitPool(plate, 1);
+			GameObjectPool.CreatePool(plate, 3);
+			Assert.Equal(3, Pool.childCount);
 		}
 	}
 }

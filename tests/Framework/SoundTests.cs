@@ -64,6 +64,22 @@ namespace Tests.Framework
 			}
 		}
 
+		// a sound switched off with its parent goes back to the manager once: two later sounds play on two instances
+		[Fact]
+		public void SoundSwitchedOffWithItsParentIsFreedOnce()
+		{
+			GameObject holder = Obj("Holder", null);
+			SoundHandle handle = SoundManager.Acquire(Cue(new SoundConfig { inClip = Clip("purr", 2f) }), Vector3.zero);
+			handle.SetParent(holder.transform, false);
+			handle.Play();
+			holder.SetActive(false);
+			PlayerLoop.RunFor(0.1f);
+			SoundManager.PlayOneShot(Cue(new SoundConfig { inClip = Clip("a", 1f) }), Vector3.zero);
+			SoundManager.PlayOneShot(Cue(new SoundConfig { inClip = Clip("b", 1f) }), Vector3.zero);
+			PlayerLoop.RunFor(0.5f);
+			Assert.Equal(2, ActiveSounds());
+		}
+
 		// each acquire plays the cue's next variation: all its configs together
 		[Fact]
 		public void CueVariationsTakeTurns()

@@ -42,8 +42,8 @@ public class MenuTests
 		Assert.Contains("Credits/Text \"MeowCare", looks[5]);
 		Assert.Contains("Credits/Version \"1.0.0\"", looks[5]);
 		Assert.DoesNotContain("Buttons/BtnPolicy [button]", looks[5]);
-		Assert.Contains("[OpenURL] https://example.com/privacy", run);
-		Assert.Contains("[OpenURL] mailto:support@example.com", run);
+		Assert.Contains("[OpenURL] http://www.app-publisher.example/en/company/privacy-policy/", run);
+		Assert.Contains("[OpenURL] mailto:support@petworld.example?subject=Petworld", run);
 
 		string next = PlayerRun.Run(data, "click UI/StartMenu/BtnOptions", "look");
 		Assert.DoesNotContain("theme", next);

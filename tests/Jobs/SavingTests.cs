@@ -49,7 +49,7 @@ public class SavingTests
 			"look " + Box0 + "/Targets/Food", "look UI/Inventory/Slot1/Item", "look Game/DecoContainer/Lamp", "look Shelter/Gifts/Gift0/Collected",
 			"tap " + Box0, "tap " + Box0 + "/Board", "look", "click UI/Clipboard/BtnClose", Leave, "click UI/IngameUI/BtnAchievements", "look",
 			"click UI/Achievements/BtnClose", "click UI/IngameUI/BtnVisitors", "wait 1", "click UI/Adoption/Visitor/BtnDeny", "click UI/Adoption/Visitor/BtnDeny",
-			"wait 1", "click UI/IngameUI/BtnClockout", "click UI/Popups/Windows/Clockout/BtnYes", "look", "click UI/Popups/Windows/DayReport/BtnClose",
+			"wait 1", "click UI/IngameUI/BtnClockout", "click UI/Popups/Windows/Clockout/BtnClose", "look", "click UI/Popups/Windows/DayReport/BtnClose",
 			"look " + Box0 + "/0_Rex", "look " + Box1 + "/1_Bella");
 		string[] l = Looks(run);
 		Assert.Contains("DayCounter/Number \"2\"", l[0]);

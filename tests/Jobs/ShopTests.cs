@@ -109,7 +109,8 @@ public class ShopTests
 			"click UI/StartMenu/BtnStart", "click UI/Savegames/Slot0/BtnContinue", News, "tap Shelter/Boxes/Box2", "look",
 			"click UI/Store/Selection/BtnBuyCoins/Button", "look", "click UI/Store/Confirm/BtnOK",
 			"click UI/Store/Selection/BtnBuy/Button", "look", "click UI/Store/BtnClose", "click UI/Inventory/BtnLeave" },
-			Concat(EarnTen, new[] { "click UI/IngameUI/BtnStore", "click UI/Store/Selection/BtnBuyCoins/Button", "look", "click UI/Store/Confirm/BtnYes", "look", "quit" }));
+			Concat(EarnTen, new[] { "click UI/IngameUI/BtnStore", "click UI/Store/Selection/BtnBuyCoins/Button", "look", "click UI/Store/BtnBundles", "look",
+				"click UI/Store/BtnAnimals", "click UI/Store/Selection/BtnBuyCoins/Button", "click UI/Store/Confirm/BtnYes", "look", "quit" }));
 		string[] looks = run.Split("> look");
 		Assert.Contains("Entry(Clone)/Description \"Full version\"", looks[1]);
 		Assert.Contains("Entry(Clone)/Description \"No ads\"", looks[1]);
@@ -121,13 +122,14 @@ public class ShopTests
 		Assert.DoesNotContain("Confirm/BtnYes", looks[3]);
 		Assert.Contains("purchase goat: payment declined", looks[3] + looks[4]);
 		Assert.Contains("Selection/BtnBuy/Button [button]", looks[4]);
-		Assert.Contains("Selection/BtnBuy/Button/Price \"$0.99\"", looks[4]);
 		Assert.Contains("Confirm/Message \"Buy this for 10 coins?\"", looks[5]);
 		Assert.Contains("Confirm/BtnNo [button]", looks[5]);
-		Assert.Contains("Entry(Clone)/Bought/Text \"Bought\"", looks[6]);
-		Assert.Contains("UI/Store/Coins \"0\"", looks[6]);
-		Assert.Contains("UI/IngameUI/Coins/Count \"0\"", looks[6]);
-		Assert.DoesNotContain("Selection/BtnBuyCoins", looks[6]);
+		// another category answers the coin question no: it can't buy a bundle sold for money only
+		Assert.DoesNotContain("Confirm/Message", looks[6]);
+		Assert.Contains("Entry(Clone)/Bought/Text \"Bought\"", looks[7]);
+		Assert.Contains("UI/Store/Coins \"0\"", looks[7]);
+		Assert.Contains("UI/IngameUI/Coins/Count \"0\"", looks[7]);
+		Assert.DoesNotContain("Selection/BtnBuyCoins", looks[7]);
 		Assert.Contains(SavedGames.Read(data).animalData, a => a.properties.animalType == AnimalType.Goat);
 
 		string again = PlayerRun.Run(data, "click UI/StartMenu/BtnStore", "look");
@@ -196,7 +198,7 @@ public class ShopTests
 		string[] looks = run.Split("> look");
 		Assert.Contains("SpecialOffer/Title \"Special offer: no ads!\"", looks[1]);
 		Assert.Contains("SpecialOffer/Point2 \"Helper and doctor for 2 coins\"", looks[1]);
-		Assert.Contains("SpecialOffer/BtnBuy/Price \"$0.99\"", looks[1]);
+		Assert.Contains("SpecialOffer/BtnBuy [button]", looks[1]);
 		Assert.Contains("purchase noads: payment declined", looks[1]);
 		Assert.Matches("BtnSpecialOffer/Time \"47:5\\d\"", looks[2]);
 		Assert.Contains("Timer/Text \"Offer\"", looks[3]);

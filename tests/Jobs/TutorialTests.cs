@@ -10,6 +10,7 @@ using Xunit;
 public class TutorialTests
 {
 	const string Close = "click UI/Popups/Windows/IconText/BtnClose", Leave = "click UI/Inventory/BtnLeave", Box = "Shelter/Boxes/Box0";
+	const string Stroke = "drag " + Box + "/Board " + Box + "/3_Lucky/Collider";
 	const string Shelf = "tap Shelter/Shelf", Wait = "wait 1", Arrow = "look UI/IngameUI/TutorialArea/Frame/Arrow", Continue = "click UI/Savegames/Slot0/BtnContinue";
 	static readonly string[] NewGame = { "click UI/Request/BtnYes", "click UI/StartMenu/BtnStart" };
 	// to quest 4, at the shelf: the welcome, Lucky's arrival, his box, the popup there, then the shelf
@@ -30,7 +31,7 @@ public class TutorialTests
 			"tap Shelter/Shelf/Items/Food/Collider", "tap Shelter/Shelf/Items/Water/Collider", "look", Leave, "tap " + Box, Wait,
 			"drag UI/Inventory/Slot1 " + Box, "look " + Box + "/Targets/Drink", "drag UI/Inventory/Slot0 " + Box, "look", Close,
 			"drag UI/Inventory/Slot1 " + Box, "look", "tap " + Box + "/Board", "look", "click UI/Clipboard/BtnCheckup", "click UI/Clipboard/Quiz/BtnAnswer2", "look", Close,
-			"click UI/Inventory/BtnStroke", "drag Shelter/Professor " + Box + "/3_Lucky/Collider", "look", Leave, "tap Shelter/Professor", "look", Close, "look", Close,
+			"click UI/Inventory/BtnStroke", "drag Shelter/Professor " + Box + "/3_Lucky/Collider", Stroke, Stroke, Stroke, Stroke, Stroke, "look", Leave, "tap Shelter/Professor", "look", Close, "look", Close,
 			"click UI/IngameUI/BtnVisitors", Wait, "tap " + Box, "click UI/Adoption/Animal/BtnAccept", "click UI/Popups/Windows/MatchSuccess/BtnClose",
 			"click UI/Popups/Windows/Rating/BtnClose", "click UI/Popups/Windows/Rating/BtnClose", "look", Close, Leave, "look UI/IngameUI/BtnDeco/TutorialHighlight", "click UI/IngameUI/BtnDeco", "look",
 			"click UI/DecoShop/Scroll/Grid/plant/Buy", "click UI/Popups/Windows/BuyDeco/BtnYes", "click UI/DecoShop/BtnClose", "look", Close,
@@ -60,6 +61,7 @@ public class TutorialTests
 		Assert.Contains("TutorialHint \"Tap the clipboard", l[12]);
 		Assert.Contains("TutorialHint \"Lucky is ill. Tap Check-up", l[13]);
 		Assert.Contains("TutorialHint \"Tap the hand, then stroke Lucky", l[14]);
+		Assert.Contains("Shelter/Professor is not on screen: it is behind the camera", run);  // five strokes over Lucky fill the meter
 		Assert.Contains("TutorialHint \"Tap Leave, then tap me.", l[15]);
 		Assert.Contains("IconText/Text0 \"", l[16]);
 		Assert.Contains("Text0 \"A visitor has come to the shelter!", l[17]);
@@ -96,7 +98,7 @@ public class TutorialTests
 	{
 		string data = SavedGames.Write(1, false, _save => _save.tutorialQuestId = 17);
 		string run = PlayerRun.Run(data, "click UI/Request/BtnYes", "click UI/StartMenu/BtnStart", Continue, Wait, "look", "tap Shelter/Professor", "look", Arrow,
-			"tap Shelter/EndDay", "wait 2", "look", Arrow, "click UI/Popups/Windows/Clockout/BtnYes", "look", "click UI/Popups/Windows/DayReport/BtnClose",
+			"tap Shelter/EndDay", "wait 2", "look", Arrow, "click UI/Popups/Windows/Clockout/BtnClose", "look", "click UI/Popups/Windows/DayReport/BtnClose",
 			"click UI/IngameUI/BtnAchievements", "look UI/Achievements/Scroll/List/TUTORIAL/BtnRedeem");
 		string[] l = Looks(run);
 		Assert.Contains("TutorialHint \"Tap the exit to end your first day.\"", l[0]);

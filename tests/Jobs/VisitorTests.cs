@@ -113,7 +113,7 @@ public class VisitorTests
 		Assert.Contains("UI state: ingame", looks[16]);
 		Assert.DoesNotContain("BtnVisitors/Count", looks[16]);
 		Assert.Contains("Names/Label(Clone) \"End the day\"", looks[16]);
-		Assert.Contains("Clockout/Text0 \"Are you done for today? Then the day ends.\"", looks[17]);
+		Assert.Contains("Clockout/Text0 \"Closing time: the day is over.\"", looks[17]);
 	}
 
 	[Fact]
@@ -129,15 +129,15 @@ public class VisitorTests
 			s.maxAnimalId = 1;
 		});
 		string run = PlayerRun.Run(data, Steps(Continue, "look Shelter/Boxes/Box0/Targets/Food", "look UI/Inventory/Slot0/Item",
-			"tap Shelter/EndDay", "look", "click UI/Popups/Windows/Clockout/BtnYes", "look", "click UI/Popups/Windows/DayReport/BtnClose", Offer,
+			"tap Shelter/EndDay", "look", "click UI/Popups/Windows/Clockout/BtnClose", "look", "click UI/Popups/Windows/DayReport/BtnClose", Offer,
 			"look", "look Shelter/Boxes/Box0/Targets/Food", "look UI/Inventory/Slot0/Item", "look Shelter/Present/Box"));
 		string[] looks = run.Split("> look");
 
 		Assert.Contains("fill: 1", looks[1]);
 		Assert.Contains("Item: active", looks[2]);
-		Assert.Contains("Clockout/Text0 \"Are you done for today? Then the day ends.\"", looks[3]);
-		Assert.DoesNotContain("interstitial", run.Substring(0, run.IndexOf("> click UI/Popups/Windows/Clockout/BtnYes")));
-		Assert.Contains("[IronSource] interstitial DefaultInterstitial", After(run, "click UI/Popups/Windows/Clockout/BtnYes"));
+		Assert.Contains("Clockout/Text0 \"Closing time: the day is over.\"", looks[3]);
+		Assert.DoesNotContain("interstitial", run.Substring(0, run.IndexOf("> click UI/Popups/Windows/Clockout/BtnClose")));
+		Assert.Contains("[IronSource] interstitial DefaultInterstitial", After(run, "click UI/Popups/Windows/Clockout/BtnClose"));
 		string report = looks[4];
 		Assert.Contains("DayReport/Animals \"Condition of the animals: 62%\"", report);
 		Assert.Contains("DayReport/Inventory \"Free inventory slots: 5/6\"", report);
@@ -165,9 +165,9 @@ public class VisitorTests
 	{
 		string data = SavedGame(1, false, s => s.npcSet = Visitors(1, 0));
 		string run = PlayerRun.Run(data, Steps(Continue, "look Shelter/Present/Box",
-			"click UI/IngameUI/BtnVisitors", "click UI/Popups/Windows/Clockout/BtnYes", "click UI/Popups/Windows/DayReport/BtnClose", Offer,
+			"click UI/IngameUI/BtnVisitors", "click UI/Popups/Windows/Clockout/BtnClose", "click UI/Popups/Windows/DayReport/BtnClose", Offer,
 			"tap Shelter/Present/Box", "look", "click UI/Popups/Windows/SimpleRequest/BtnNo", "wait 3", "look", "look Shelter/Present/Box",
-			"tap Shelter/Present/Box", "click UI/Popups/Windows/SimpleRequest/BtnYes", "wait 3", "look", "look Shelter/Present/Box"));
+			"tap Shelter/Present/Box", "click UI/Popups/Windows/SimpleRequest/BtnClose", "wait 3", "look", "look Shelter/Present/Box"));
 		string[] looks = run.Split("> look");
 
 		Assert.Contains("Box: inactive", looks[1]);
@@ -177,7 +177,7 @@ public class VisitorTests
 		Assert.Contains("Box: active", looks[4]);
 		Assert.Contains("[IronSource] rewarded video RewardPopUpCoins", run);
 		Assert.Contains("Coins/Count \"5\"", looks[5]);
-		Assert.Contains("Box: inactive", looks[6]);
+		Assert.Contains("Box: inactive", looks[6]);  // closing the question played the video too: paid once, the present is gone
 	}
 
 	[Fact]

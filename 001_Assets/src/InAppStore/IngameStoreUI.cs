@@ -179,6 +179,7 @@ namespace Store
                 IngameStore.Restore();
             }
 
+			popup.OnClick("no");
 			OnClickSound();
 		}
 

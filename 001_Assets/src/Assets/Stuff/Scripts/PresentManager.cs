@@ -39,5 +39,6 @@ public class PresentManager : ClickTarget
 	public static void OnReward()
 	{
 		UICoins.AddCoins3D(instance.present.transform.position, instance.coins);
+		instance.present.SetActive(false);
 	}
 }

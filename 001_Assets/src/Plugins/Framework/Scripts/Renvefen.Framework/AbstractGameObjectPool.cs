@@ -34,7 +34,7 @@ namespace Renvefen.Framework
             }
 
             var pool = GetOrCreatePool(prefab);
-            pool.limit = Mathf.Max(pool.limit, maxCount);
+            pool.limit = Mathf.Min(pool.limit, maxCount);
         }
 
         public void CreatePool(GameObject prefab, int desiredCount)
