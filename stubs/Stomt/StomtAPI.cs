@@ -1,5 +1,4 @@
-// Stand-in for the Stomt feedback API component: keeps the labels and key/value pairs sent with a feedback.
-using System.Collections.Generic;
+// Stand-in for the Stomt feedback API component: prints the key/value pairs sent with a feedback.
 using UnityEngine;
 
 namespace Stomt
@@ -8,11 +7,9 @@ namespace Stomt
 	{
 		public string[] Labels;
 
-		readonly Dictionary<string, string> m_CustomKeyValuePairs = new Dictionary<string, string>();
-
 		public void AddCustomKeyValuePair(string _key, string _value)
 		{
-			m_CustomKeyValuePairs[_key] = _value;
+			Debug.Log("[Stomt] AddCustomKeyValuePair " + _key + "=" + _value);
 		}
 	}
 }

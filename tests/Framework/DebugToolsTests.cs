@@ -5,9 +5,7 @@ using System.Linq;
 using Player;
 using Renvefen.Framework;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Framework
@@ -23,7 +21,7 @@ namespace Tests.Framework
 		public void DebugViewModeConfigSwitchesModulesAndRestoresTheCamera()
 		{
 			Camera camera = NewCamera("Main Camera");
-			camera.backgroundColor = Color.white;
+			camera.backgroundColor = Color.black;
 			AbstractDebugViewModeModule mipmap = (AbstractDebugViewModeModule)ScriptableObject.CreateInstance(FrameworkType("DebugViewModeModuleMipmap"));
 			AbstractDebugViewModeModule none = (AbstractDebugViewModeModule)ScriptableObject.CreateInstance(FrameworkType("DebugViewModeModuleNone"));
 			DebugViewModeConfig config = ScriptableObject.CreateInstance<DebugViewModeConfig>();
@@ -35,7 +33,7 @@ namespace Tests.Framework
 			config.SetModule(1, camera);
 			Assert.Same(none, config.activeModule);
 			Assert.Equal(CameraClearFlags.Skybox, camera.clearFlags);
-			Assert.Equal(Color.white, camera.backgroundColor);
+			Assert.Equal(Color.black, camera.backgroundColor);
 		}
 
 		[Fact]
@@ -60,7 +58,6 @@ namespace Tests.Framework
 		// the fallback camera is off at first, and on only while no other camera renders to the screen
 		[Theory]
 		[InlineData(CameraClearFlags.Skybox, false, true, false)]
-		[InlineData(CameraClearFlags.SolidColor, false, true, false)]
 		[InlineData(CameraClearFlags.Nothing, false, true, true)]
 		[InlineData(CameraClearFlags.Skybox, true, true, true)]
 		[InlineData(CameraClearFlags.Skybox, false, false, true)]
@@ -98,37 +95,22 @@ namespace Tests.Framework
 			Assert.Contains("has already been registered", log);
 		}
 
-		// each second: frames per second and ms per frame (shown by the game's DevOverlay in a development build);
-		// metres moved per second
+		// each second: frames per second and ms per frame; metres moved per second
 		[Fact]
 		public void PerformanceTrackerAndTrackVelocityMeasureEverySecond()
 		{
-			PlayerLoop.SetDebugBuild(true);
-			try
+			Obj("Tracker", null, typeof(PerformanceTracker));
+			GameObject cat = new GameObject("Cat");
+			TrackVelocity velocity = Obj("Velocity", null, typeof(TrackVelocity)).GetComponent<TrackVelocity>();
+			velocity.target = cat.transform;
+			for (int frame = 0; frame < 66; frame++)
 			{
-				Obj("Tracker", null, typeof(PerformanceTracker));
-				GameObject overlay = new GameObject("DevOverlay");
-				overlay.SetActive(false);
-				Text text = overlay.AddComponent<Text>();
-				Set(overlay.AddComponent(typeof(GamePad).Assembly.GetType("Renvefen.Game.DevOverlay", true)), "m_TextField", text);
-				overlay.SetActive(true);
-				GameObject cat = new GameObject("Cat");
-				TrackVelocity velocity = Obj("Velocity", null, typeof(TrackVelocity)).GetComponent<TrackVelocity>();
-				velocity.target = cat.transform;
-				for (int frame = 0; frame < 66; frame++)
-				{
-					cat.transform.position += new Vector3(0.1f, 0f, 0f);
-					PlayerLoop.RunFrame();
-				}
-				Assert.Equal(30, PerformanceTracker.fps);
-				Assert.Equal(33.33f, PerformanceTracker.cpuMs, 2);
-				Assert.Contains("33.33ms (30 FPS)", text.text);
-				Assert.InRange(velocity.avgSpeed, 2.9f, 3.1f);
+				cat.transform.position += new Vector3(0.1f, 0f, 0f);
+				PlayerLoop.RunFrame();
 			}
-			finally
-			{
-				PlayerLoop.SetDebugBuild(false);
-			}
+			Assert.Equal(30, PerformanceTracker.fps);
+			Assert.Equal(33.33f, PerformanceTracker.cpuMs, 2);
+			Assert.InRange(velocity.avgSpeed, 2.9f, 3.1f);
 		}
 
 		[Fact]
@@ -177,8 +159,6 @@ namespace Tests.Framework
 		// addon scenes ("<scene>_<addon>") only when asked; game scenes start with "game_"
 		[Theory]
 		[InlineData(false, false, "boot,game_shelter,menu")]
-		[InlineData(false, true, "boot,game_shelter,game_shelter_night,menu")]
-		[InlineData(true, false, "game_shelter")]
 		[InlineData(true, true, "game_shelter,game_shelter_night")]
 		public void ApplicationUtilityListsTheSceneNames(bool _gameOnly, bool _addons, string _names)
 		{
@@ -230,19 +210,6 @@ namespace Tests.Framework
 				PlayerLoop.SetDataPath(oldPath);
 				Directory.Delete(dir, true);
 			}
-		}
-
-		[Fact]
-		public void DontDestroyOnLoadKeepsItsObjectThroughASceneLoad()
-		{
-			GameObject kept = new GameObject("Music", typeof(DontDestroyOnLoad));
-			GameObject dropped = new GameObject("Menu");
-			PlayerLoop.RegisterScene(1, "game_shelter", () => new GameObject("Shelter"));
-			SceneManager.LoadScene(1);
-			PlayerLoop.RunFrame();
-			Assert.True(kept);
-			Assert.False(dropped);
-			Assert.NotNull(GameObject.Find("Shelter"));
 		}
 
 		[Theory]

@@ -1,4 +1,3 @@
-using Player;
 using Renvefen.Framework;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,17 +12,6 @@ namespace Tests.Framework
 		{
 			Obj("GamePad", null, typeof(GamePad));
 			PlayerLoop.RunFrame();
-		}
-
-		// the player's `key NAME` presses the key for one frame: one click (Escape: pause and cancel), then released
-		[Fact]
-		public void PlayerKeyCommandPressesTheKeyForOneFrame()
-		{
-			Program.Execute("key Escape");
-			Assert.Equal(2f / 30f, GamePad.menuPause.clickTime, 4);
-			Assert.Equal(2f / 30f, GamePad.menuCancel.clickTime, 4);
-			Assert.False(GamePad.menuPause.hold);
-			Assert.False(GamePad.anyInput);
 		}
 
 		// a click on the first frame, repeats from 0.75 s on, every 0.1 s

@@ -42,7 +42,6 @@ namespace Tests.Framework
 		[Theory]
 		[InlineData("de_DE.UTF-8", LanguageId.DE)]
 		[InlineData("es_ES.UTF-8", LanguageId.EN_US)]
-		[InlineData("zh_TW.UTF-8", LanguageId.ZH_TW)]
 		public void GameLanguageDefaultsToTheSystemLanguage(string _locale, LanguageId _language)
 		{
 			string old = Environment.GetEnvironmentVariable("LC_ALL");

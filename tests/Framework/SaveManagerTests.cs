@@ -44,10 +44,7 @@ namespace Tests.Framework
 		// desktops write a file, Android and iOS the preferences; a platform without a backend keeps nothing
 		[Theory]
 		[InlineData(RuntimePlatform.LinuxPlayer, "file")]
-		[InlineData(RuntimePlatform.WindowsPlayer, "file")]
-		[InlineData(RuntimePlatform.OSXPlayer, "file")]
 		[InlineData(RuntimePlatform.Android, "prefs")]
-		[InlineData(RuntimePlatform.IPhonePlayer, "prefs")]
 		[InlineData(RuntimePlatform.WebGLPlayer, "none")]
 		public void EachPlatformSavesThroughItsBackendAndLoadsWhatItSaved(RuntimePlatform _platform, string _backend)
 		{

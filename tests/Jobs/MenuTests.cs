@@ -31,7 +31,7 @@ public class MenuTests
 			"click " + kOptions + "Buttons/BtnMusicOn", "look",
 			"click " + kOptions + "Buttons/BtnSoundOff", "click " + kOptions + "Buttons/BtnMusicOff", "look",
 			"click " + kOptions + "Buttons/BtnCredits", "look", "click " + kOptions + "Credits/BtnBack",
-			"click " + kOptions + "Buttons/BtnPolicy", "click " + kOptions + "Buttons/BtnContact");
+			"click " + kOptions + "Buttons/BtnPolicy", "click " + kOptions + "Buttons/BtnContact", "click " + kOptions + "BtnClose", "look");
 		string[] looks = Looks(run);
 		Assert.Contains("time: 0\n", looks[1]);
 		Assert.Contains("Buttons/BtnMusicOn [button]", looks[2]);
@@ -44,6 +44,7 @@ public class MenuTests
 		Assert.DoesNotContain("Buttons/BtnPolicy [button]", looks[5]);
 		Assert.Contains("[OpenURL] http://www.app-publisher.example/en/company/privacy-policy/", run);
 		Assert.Contains("[OpenURL] mailto:support@petworld.example?subject=Petworld", run);
+		Assert.DoesNotContain("Options/BtnClose", looks[6]);
 
 		string next = PlayerRun.Run(data, "click UI/StartMenu/BtnOptions", "look");
 		Assert.DoesNotContain("theme", next);

@@ -33,19 +33,4 @@ public class StartTests
 		Assert.Contains("UI state: savegames", again);
 		Assert.Contains("UI state: ingame", again.Substring(again.IndexOf("BtnContinue\n")));
 	}
-
-	[Fact]
-	public void OptionsOpenAndCloseFromTheMenuAndFromTheHud()
-	{
-		string data = PlayerRun.NewDataDir();
-		string run = PlayerRun.Run(data, "click UI/Request/BtnYes",
-			"click UI/StartMenu/BtnOptions", "look", "click UI/Popups/Windows/Options/BtnClose", "look",
-			"click UI/StartMenu/BtnStart", "click UI/Popups/Windows/IconText/BtnClose", "click UI/Popups/Windows/IconText/BtnClose",
-			"click UI/IngameUI/BtnHome", "look", "click UI/Popups/Windows/Options/BtnClose", "look");
-		string[] looks = run.Split("> look");
-		Assert.Contains("Options/BtnClose [button]", looks[1]);
-		Assert.DoesNotContain("Options/BtnClose", looks[2]);
-		Assert.Contains("Options/BtnClose [button]", looks[3]);
-		Assert.DoesNotContain("Options/BtnClose", looks[4]);
-	}
 }

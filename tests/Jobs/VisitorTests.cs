@@ -229,7 +229,7 @@ public class VisitorTests
 		string third = After(run, "tap Shelter/Boxes/Box2");
 		Assert.DoesNotContain("[Stomt]", run.Substring(0, run.Length - third.Length));
 		Assert.True(third.IndexOf("[Stomt] feedback widget shown") > third.IndexOf("> click UI/Popups/Windows/MatchSuccess/BtnClose"));
-		Assert.Single(run.Split('\n'), l => l.Contains("[Stomt]"));
+		Assert.Single(run.Split('\n'), l => l.Contains("[Stomt] feedback widget shown"));
 		Assert.Contains("Rating/Text0 \"Do you like the game?\"", looks[4]);
 	}
 

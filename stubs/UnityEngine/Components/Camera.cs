@@ -98,7 +98,7 @@ namespace UnityEngine
 		// x, y in 0..1 across the view, z the distance in front of the camera
 		public Vector3 WorldToViewportPoint(Vector3 _position)
 		{
-			Vector3 local = Rotate(Inverse(transform.rotation), _position - transform.position);
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (_position - transform.position);
 			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(0.5f + local.x / (local.z * tan * aspect) * 0.5f, 0.5f + local.y / (local.z * tan) * 0.5f, local.z);
 		}
@@ -117,25 +117,7 @@ namespace UnityEngine
 		{
 			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			Vector3 local = new Vector3((_position.x / pixelWidth * 2f - 1f) * tan * aspect, (_position.y / pixelHeight * 2f - 1f) * tan, 1f);
-			return new Ray(transform.position, Rotate(transform.rotation, local));
-		}
-
-		static Quaternion Inverse(Quaternion _q)
-		{
-			return new Quaternion(-_q.x, -_q.y, -_q.z, _q.w);
-		}
-
-		// _q * _v for a unit quaternion
-		static Vector3 Rotate(Quaternion _q, Vector3 _v)
-		{
-			Vector3 u = new Vector3(_q.x, _q.y, _q.z);
-			Vector3 t = 2f * Cross(u, _v);
-			return _v + _q.w * t + Cross(u, t);
-		}
-
-		static Vector3 Cross(Vector3 _a, Vector3 _b)
-		{
-			return new Vector3(_a.y * _b.z - _a.z * _b.y, _a.z * _b.x - _a.x * _b.z, _a.x * _b.y - _a.y * _b.x);
+			return new Ray(transform.position, transform.rotation * local);
 		}
 	}
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
 			get { return new Color(0f, 0f, 0f, 1f); }
 		}
 
-		public static Color white
-		{
-			get { return new Color(1f, 1f, 1f, 1f); }
-		}
-
 		public override string ToString()
 		{
 			return "RGBA(" + r.ToString("F3") + ", " + g.ToString("F3") + ", " + b.ToString("F3") + ", " + a.ToString("F3") + ")";
