@@ -117,7 +117,7 @@ namespace Tests.Framework
 		public void OneShotOnTheInstanceAnEffectsSoundEndedPlaysPastTheEffect()
 		{
 			EffectManager.Acquire(Prefab(_cue: SoundTests.Cue(new SoundConfig { inClip = SoundTests.Clip("tick", 0.2f) })), Vector3.zero, Quaternion.identity).Play();
-			while (Object.FindObjectsOfType(FrameworkType("SoundInstance")).Length > 0)
+			for (int frame = 0; frame < 30 && Object.FindObjectsOfType(FrameworkType("SoundInstance")).Length > 0; frame++)
 				PlayerLoop.RunFrame();
 			SoundManager.PlayOneShot(SoundTests.Cue(new SoundConfig { inClip = SoundTests.Clip("meow", 2f) }), Vector3.zero);
 			PlayerLoop.RunFor(1.5f);
