@@ -85,7 +85,10 @@ namespace Player
 					Key(arg);
 					break;
 				case "wait":
-					PlayerLoop.RunFor(float.Parse(arg ?? "0", CultureInfo.InvariantCulture));
+					if (float.TryParse(arg ?? "0", NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+						PlayerLoop.RunFor(seconds);
+					else
+						Console.WriteLine("not a number of seconds: " + arg);
 					break;
 				case "quit":
 					PlayerLoop.Quit();

@@ -430,7 +430,7 @@ public class Inventory : UIGroup
 
 			if (dragItem != null)
 			{
-				if (dragSlot >= 0 && slots[dragSlot] != null)
+				if (dragSlot >= 0 && slots[dragSlot] != null && GetFreeSlotIndex() >= 0)
 				{
 					SetItem(dragItem, GetFreeSlotIndex());
 				}

@@ -48,7 +48,7 @@ public class PopupManager : UIGroup
     {
         base.OnButton(_id);
 
-        if(popupsToShow.Count < 1 || popupsToShow[0] == null)
+        if(popupsToShow.Count < 1 || popupsToShow[0] == null || popupsToShow[0].instance == null)
         {
             Debug.LogError("PopupManager OnButton() - no popup!");
             return;

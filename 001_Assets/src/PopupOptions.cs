@@ -25,6 +25,11 @@ public class PopupOptions : Popup
         GameServiceController.OnAuthenticated += UpdateButtons;
     }
 
+    void OnDestroy()
+    {
+        GameServiceController.OnAuthenticated -= UpdateButtons;
+    }
+
     public void OnClick(string _id)
     {
         switch(_id)

@@ -37,7 +37,7 @@ public class UIGroup : MonoBehaviour
         if(_show == true)
             active = true;
 
-        if(_instant == true && _show == false)
+        if(_instant == true && _show == false && animator != null)
             animator.SetBool("hide_instant", true);
         else if(animator != null)
             animator.SetBool("show", _show);

@@ -276,6 +276,7 @@ namespace Renvefen.Framework
                             {
                                 if (mLoop == true && m_Config.loopClip != null)
                                 {
+                                    m_ClipVolumeMultiplier = m_Config.loopVolume;
                                     UpdateVolume();
 
                                     m_AudioSource.clip = m_Config.loopClip;
@@ -287,6 +288,7 @@ namespace Renvefen.Framework
                                 else
                                 if (mOut == true && m_Config.outClip != null)
                                 {
+                                    m_ClipVolumeMultiplier = m_Config.outVolume;
                                     UpdateVolume();
 
                                     m_AudioSource.clip = m_Config.outClip;
@@ -317,6 +319,7 @@ namespace Renvefen.Framework
                             {
                                 if (mOut == true && m_Config.outClip != null)
                                 {
+                                    m_ClipVolumeMultiplier = m_Config.outVolume;
                                     UpdateVolume();
 
                                     m_AudioSource.clip = m_Config.outClip;

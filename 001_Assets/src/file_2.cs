@@ -89,7 +89,8 @@ namespace Renvefen.Framework
 
             private void Update()
             {
-                m_AudioListenerPosition = m_AudioListener.transform.position;
+                if (m_AudioListener == null) m_AudioListener = Object.FindObjectOfType<AudioListener>();
+                if (m_AudioListener != null) m_AudioListenerPosition = m_AudioListener.transform.position;
 
                 for (var i = m_Reparent.Count - 1; i >= 0; i--)
                 {

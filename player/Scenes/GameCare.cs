@@ -49,7 +49,7 @@ namespace Player.Scenes
 
 		static InspectionCase Case(AnimalIllness _illness, int _correct)
 		{
-			string id = "INSPECTION_" + _illness.ToString().ToUpper();
+			string id = "INSPECTION_" + _illness.ToString().ToUpperInvariant();
 			return new InspectionCase { illness = _illness, locaIdDescription = id, locaIdChoice1 = id + "_1", locaIdChoice2 = id + "_2", locaIdChoice3 = id + "_3", correctAnswer = _correct };
 		}
 

@@ -14,6 +14,7 @@ public class IronSourceEvents : MonoBehaviour
 	public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
 	public static event Action<bool> onRewardedVideoAvailabilityChangedEvent;
 	public static event Action onInterstitialAdOpenedEvent;
+	public static event Action<IronSourceError> onInterstitialAdLoadFailedEvent;
 
 	static IronSourceEvents s_Instance;
 

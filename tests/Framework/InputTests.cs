@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using Renvefen.Framework;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -56,6 +58,39 @@ namespace Tests.Framework
 			PlayerLoop.RunFrame();
 			Assert.False(GamePad.a.hold);
 			Assert.Equal(Vector2.zero, GamePad.dpad);
+		}
+
+		sealed class Pad : IInputDevice
+		{
+			public Vector2 vibration = new Vector2(-1f, -1f);
+
+			public void Initialize()
+			{
+			}
+
+			public void Update(out LowLevelInputState _state)
+			{
+				_state = new LowLevelInputState();
+			}
+
+			public void SetVibration(float _a, float _b)
+			{
+				vibration = new Vector2(_a, _b);
+			}
+		}
+
+		// a pad vibrates while the game keeps setting it, and is told to stop 0.2 s after the last call
+		[Fact]
+		public void VibrationStopsWhenNoLongerSet()
+		{
+			Pad pad = new Pad();
+			FieldInfo devices = typeof(GamePad).GetField("m_Devices", BindingFlags.Instance | BindingFlags.NonPublic);
+			((List<IInputDevice>)devices.GetValue(Object.FindObjectOfType<GamePad>())).Add(pad);
+			GamePad.SetVibration(0.5f, 1f);
+			PlayerLoop.RunFrame();
+			Assert.Equal(new Vector2(0.5f, 1f), pad.vibration);
+			PlayerLoop.RunFor(0.3f);
+			Assert.Equal(Vector2.zero, pad.vibration);
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace Tests.Framework
 
 		[Theory]
 		[InlineData("de_DE.UTF-8", LanguageId.DE)]
-		[InlineData("es_ES.UTF-8", LanguageId.EN_US)]
+		[InlineData("es_ES.UTF-8", LanguageId.ES)]
 		public void GameLanguageDefaultsToTheSystemLanguage(string _locale, LanguageId _language)
 		{
 			string old = Environment.GetEnvironmentVariable("LC_ALL");

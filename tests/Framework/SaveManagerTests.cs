@@ -38,10 +38,10 @@ namespace Tests.Framework
 
 		static string SaveFile
 		{
-			get { return Path.Combine(Application.streamingAssetsPath, "savegame0.save"); }
+			get { return Path.Combine(Application.persistentDataPath, "savegame0.save"); }
 		}
 
-		// desktops write a file, Android and iOS the preferences; a platform without a backend keeps nothing
+		// desktops write a file in the persistent data folder, Android and iOS the preferences; a platform without a backend keeps nothing
 		[Theory]
 		[InlineData(RuntimePlatform.LinuxPlayer, "file")]
 		[InlineData(RuntimePlatform.Android, "prefs")]

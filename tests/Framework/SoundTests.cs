@@ -94,18 +94,29 @@ namespace Tests.Framework
 			Assert.Equal("a,b,c,a", Played());
 		}
 
+		static float Volume()
+		{
+			return ((Component)Object.FindObjectsOfType(FrameworkType("SoundInstance"))[0]).GetComponent<AudioSource>().volume;
+		}
+
+		// each clip plays at its own volume
 		[Fact]
 		public void AcquiredCuePlaysInLoopAndOnStopOutInTurn()
 		{
-			SoundHandle handle = SoundManager.Acquire(InLoopOut(), Vector3.zero);
+			SoundHandle handle = SoundManager.Acquire(Cue(new SoundConfig { inClip = Clip("in", 0.5f), inVolume = 0.2f,
+				loopClip = Clip("loop", 1f), loopVolume = 0.8f, outClip = Clip("out", 0.5f), outVolume = 0.5f }), Vector3.zero);
 			Assert.Equal("", Played());
 			handle.Play();
+			Assert.Equal(0.2f, Volume(), 3);
 			PlayerLoop.RunFor(3f);
 			Assert.Equal("in,loop", Played());
+			Assert.Equal(0.8f, Volume(), 3);
 			Assert.True(handle.isLoop);
 			handle.Stop(SoundStopMode.AsAuthored);
-			PlayerLoop.RunFor(2f);
+			PlayerLoop.RunFor(0.8f);
 			Assert.Equal("in,loop,out", Played());
+			Assert.Equal(0.5f, Volume(), 3);
+			PlayerLoop.RunFor(1.2f);
 			Assert.Equal(0, ActiveSounds());
 		}
 
@@ -175,6 +186,20 @@ namespace Tests.Framework
 			PlayerLoop.RunFrame();
 			SoundManager.PlayOneShot(Cue(new SoundConfig { inClip = Clip("far", 1f), spatialBlend = _spatialBlend, maxDistance = 10f }), new Vector3(_x, 0f, _z));
 			Assert.Equal(_plays ? "far" : "", Played());
+		}
+
+		// a manager that woke before the listener finds it later, and measures from it
+		[Fact]
+		public void SpatialOneShotMeasuresFromAListenerThatCameLater()
+		{
+			Object.DestroyImmediate(Object.FindObjectOfType<AudioListener>().gameObject);
+			SoundManager.Acquire(null, Vector3.zero);
+			string log = Logged(() => PlayerLoop.RunFrame());
+			Obj("Listener", null, typeof(AudioListener)).transform.position = new Vector3(100f, 0f, 0f);
+			log += Logged(() => PlayerLoop.RunFrame());
+			SoundManager.PlayOneShot(Cue(new SoundConfig { inClip = Clip("far", 1f), spatialBlend = 1f, maxDistance = 10f }), Vector3.zero);
+			Assert.Equal("", Played());
+			Assert.DoesNotContain("Exception", log);
 		}
 
 		[Fact]

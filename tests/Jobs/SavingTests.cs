@@ -79,8 +79,7 @@ public class SavingTests
 	public void ANewGameInAnotherSlotLeavesTheFirstAsItWas()
 	{
 		string data = SavedGames.Write(2, false, s => s.animalData = new[] { Dog(0, 4, 10) });
-		Directory.CreateDirectory(Path.Combine(data, "StreamingAssets"));
-		File.WriteAllText(Path.Combine(data, "StreamingAssets", "savegame2.save"), "damaged");
+		File.WriteAllText(Path.Combine(data, "savegame2.save"), "damaged");
 		string first = PlayerRun.Run(data, Start.Concat(new[] { "look", "click UI/Savegames/Slot1/BtnNew", Close, Close, "tap " + Box0, "look", "quit" }).ToArray());
 		string zero = PlayerRun.Run(data, "click UI/StartMenu/BtnStart", "look", "click UI/Savegames/Slot0/BtnContinue", Offer, "look");
 		string one = PlayerRun.Run(data, "click UI/StartMenu/BtnStart", "click UI/Savegames/Slot1/BtnContinue", "look");

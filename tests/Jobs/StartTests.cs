@@ -7,8 +7,9 @@ public class StartTests
 	public void FirstStartAsksThenShowsTheMenuAndALaterStartGoesStraightThere()
 	{
 		string data = PlayerRun.NewDataDir();
-		string first = PlayerRun.Run(data, "look", "click UI/Request/BtnYes", "look");
+		string first = PlayerRun.Run(data, "look", "wait 1,5", "click UI/Request/BtnYes", "look");
 		Assert.Contains("UI/Request/BtnYes [button]", first);
+		Assert.Contains("not a number of seconds: 1,5", first);
 		string menu = first.Substring(first.IndexOf("> click"));
 		Assert.Contains("UI/StartMenu/BtnStart [button]", menu);
 		Assert.Contains("UI/StartMenu/BtnCrosspromo/Label \"News\"", menu);
@@ -28,6 +29,7 @@ public class StartTests
 		Assert.Contains("IngameUI/Coins/Count \"0\"", game);
 		Assert.Contains("DayCounter/Number \"1\"", game);
 		Assert.Contains("Welcome to the animal shelter!", game);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(data, "savegame0.save")));
 
 		string again = PlayerRun.Run(data, "click UI/StartMenu/BtnStart", "look", "click UI/Savegames/Slot0/BtnContinue", "look");
 		Assert.Contains("UI state: savegames", again);

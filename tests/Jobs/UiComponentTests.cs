@@ -39,6 +39,7 @@ public class UiComponentTests : FrameworkTest
 		PlayerLoop.RunFor(0.1f);
 		Assert.True(popup.gameObject.activeSelf);
 		Assert.True(InState(popup, "visible"));
+		Assert.True(global::ImportPopup.IsVisible());
 		popup.OnButton(false);
 		PlayerLoop.RunFor(0.2f);
 		Assert.True(InState(popup, "hide"));
@@ -54,6 +55,7 @@ public class UiComponentTests : FrameworkTest
 		Assert.True(InState(popup, "visible"));
 		popup.OnButton(true);
 		Assert.Equal(new[] { false, true }, answers);
+		Assert.False(global::ImportPopup.IsVisible());
 		PlayerLoop.RunFrame();
 		Assert.True(popup == null);
 	}
@@ -76,7 +78,9 @@ public class UiComponentTests : FrameworkTest
 		Assert.Empty(calls);
 		PlayerLoop.RunFor(0.3f);
 		Assert.Equal(new[] { false }, calls);
-		PlayerLoop.RunFor(0.5f);
+		PlayerLoop.RunFor(0.2f);
+		Assert.InRange(to.alpha, 0.4f, 0.6f);
+		PlayerLoop.RunFor(0.3f);
 		Assert.Equal(new[] { false, true }, calls);
 		Assert.Equal(0f, from.alpha);
 		Assert.Equal(1f, to.alpha);
@@ -96,7 +100,9 @@ public class UiComponentTests : FrameworkTest
 		Assert.InRange(overlay.color.a, 0.4f, 0.6f);
 		PlayerLoop.RunFor(0.3f);
 		Assert.Equal(new[] { false }, calls);
-		PlayerLoop.RunFor(0.5f);
+		PlayerLoop.RunFor(0.2f);
+		Assert.InRange(overlay.color.a, 0.4f, 0.6f);
+		PlayerLoop.RunFor(0.3f);
 		Assert.Equal(new[] { false, true }, calls);
 		Assert.Equal(0f, overlay.color.a);
 		Assert.False(overlay.enabled);

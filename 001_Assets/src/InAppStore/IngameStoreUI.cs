@@ -211,7 +211,7 @@ namespace Store
             IngameStoreEntry entry = instantiated.GetComponent<IngameStoreEntry>();
             entry.Init(_id, _sprite, _title, _bought, _timer, category);
             instance.listEntries.Add(entry);
-            instance.SetScrollSize();
+            instance.SetScrollSize(instance.listEntries.FindAll(e => e.Category == instance._currentCategory).Count);
 
             return entry;
         }

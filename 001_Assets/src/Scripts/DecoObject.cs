@@ -87,7 +87,7 @@ public class DecoObject : MonoBehaviour
 
 	public IEnumerator StopParticles()
 	{
-		if (!particles.isPlaying)
+		if (particles == null || !particles.isPlaying)
 		{
 			yield break;
 		}

@@ -181,7 +181,7 @@ public class DecoShop : UIGroup
         var grid = instance.GetComponentInChildren<GridLayoutGroup>(true);
         var rect = grid.GetComponent<RectTransform>();
         var columns = 3;
-        var rows = Mathf.CeilToInt(instance.items.Length / (float)columns);
+        var rows = Mathf.CeilToInt(Array.FindAll(instance.items, item => item.Sellable).Length / (float)columns);
         var height = grid.padding.top + grid.padding.bottom +
                      rows * grid.cellSize.y +
                      (rows - 1) * grid.spacing.y;
@@ -315,6 +315,13 @@ public class DecoShop : UIGroup
                 {
                     items[i].shopEntry.transform.SetAsLastSibling();
                 }
+            }
+        }
+        else
+        {
+            for (int i = 0; i < items.Length; i++)
+            {
+                items[i].OnShow(_show);
             }
         }
         Game.previewCamera.gameObject.SetActive(false);

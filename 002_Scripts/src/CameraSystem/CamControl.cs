@@ -23,6 +23,7 @@ public class CamControl : MonoBehaviour
 
     private float transitionProgress;
     private float transitionSpeed;
+    private bool transitionFinished;
 
     public const float transitionStandardTime = 0.5f;
 
@@ -54,21 +55,30 @@ public class CamControl : MonoBehaviour
         SceneInput.onDragEnd += OnDragEnd;
     }
 
+    void OnDestroy()
+    {
+        SceneInput.onZoom -= OnZoom;
+        SceneInput.onTap -= OnTap;
+        SceneInput.onSwipe -= OnSwipe;
+        SceneInput.onDragRel -= OnDragRel;
+        SceneInput.onDragEnd -= OnDragEnd;
+    }
+
     public static void SetFreeMode(bool _instant)
     {
         if (instance.lastClickable != null && instance.lastClickable.target != null && instance.lastClickable.target.camTargetLeave != null)
         {
             instance.lastClickable.target.OnLeave(null);
-            SetMode(CamMode.free, new MovePosition(instance.lastClickable.target.camTargetLeave), instance.lastClickable.target.camTargetLeave.timeFadeTo);
+            SetMode(CamMode.free, new MovePosition(instance.lastClickable.target.camTargetLeave), _instant ? 0f : instance.lastClickable.target.camTargetLeave.timeFadeTo);
             instance.lastClickable = null;
         }
         else if (instance.lastFreePosition != null)
         {
-            SetMode(CamMode.free, instance.lastFreePosition);
+            SetMode(CamMode.free, instance.lastFreePosition, _instant ? 0f : transitionStandardTime);
         }
         else
         {
-            SetMode(CamMode.free, CameraTargetType.start);
+            SetMode(CamMode.free, CameraTargetType.start, _instant ? 0f : transitionStandardTime);
         }
     }
 
@@ -135,13 +145,15 @@ public class CamControl : MonoBehaviour
             instance.transitionProgress = 1f;
             instance.curPosition = new MovePosition(_pos, _euler, _fov);
             instance.targetPosition = new MovePosition(instance.curPosition);
-            instance.curZoom = (mode == CamMode.free) ? instance.lastFreeZoom : 0f;
+            instance.curZoom = instance.targetZoom = (_mode == CamMode.free) ? instance.lastFreeZoom : 0f;
 
+            instance.transitionFinished = true;
             onTransitionFinished();
         }
         else
         {
             instance.transitionProgress = 0f;
+            instance.transitionFinished = false;
             instance.transitionSpeed = _time < 0f ? 2f : 1f / _time;
             instance.startPosition = new MovePosition(instance.curPosition);
             instance.targetPosition = new MovePosition(_pos, _euler, _fov);
@@ -228,8 +240,9 @@ public class CamControl : MonoBehaviour
 
         if (!exec)
         {
-            if (transitionProgress >= 1f)
+            if (transitionProgress >= 1f && !transitionFinished)
             {
+                transitionFinished = true;
                 onTransitionFinished();
             }
         }

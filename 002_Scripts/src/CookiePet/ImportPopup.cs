@@ -13,6 +13,7 @@ public class ImportPopup : MonoBehaviour
         Animator animator = GetComponent<Animator>();
         gameObject.SetActive(true);
         callback = _callback;
+        show = true;
         animator.SetTrigger("show");
         return false;
     }
@@ -24,6 +25,7 @@ public class ImportPopup : MonoBehaviour
             if (callback != null)
                 callback(true);
 
+            show = false;
             Destroy(this.gameObject);
         }
         else

@@ -37,6 +37,11 @@ namespace UnityEngine
 			}
 		}
 
+		public static int allCamerasCount
+		{
+			get { return Enabled().Count; }
+		}
+
 		public static int GetAllCameras(Camera[] _cameras)
 		{
 			List<Camera> cameras = Enabled();

@@ -206,7 +206,10 @@ public class StrokeMinigame : MonoBehaviour
 		this.UpdateFingerSpeedTracking();
 		AnimalAction.EndStroke();
 		UISystem.SetState(UIStateID.box, UIStateStyle.standard);
-		CamControl.SetMode(CamMode.fix, this.animal.GetBox().camTargetEnter);
+		if (this.animal != null)
+		{
+			CamControl.SetMode(CamMode.fix, this.animal.GetBox().camTargetEnter);
+		}
 		if (this.animal != null)
 		{
 			this.animal.SetToTarget(this.animal.GetBox().GetTargetByType(AnimalTargetType.Pose, AnimalTargetType.undef));

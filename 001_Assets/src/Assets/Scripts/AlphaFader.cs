@@ -43,7 +43,7 @@ public class AlphaFader : MonoBehaviour
 				if (tmp < this.time) {
 					overlay.color = new Color (1f, 1f, 1f, tmp / this.time);
 				} else {
-					overlay.color = new Color (1f, 1f, 1f, Mathf.Clamp01 (1 - tmp / this.time));
+					overlay.color = new Color (1f, 1f, 1f, Mathf.Clamp01 (2 - tmp / this.time));
 				}
 
 				if (tmp >= this.time && this.fadeOut) {
@@ -53,7 +53,7 @@ public class AlphaFader : MonoBehaviour
 				}
 			} else {
 				this.fromGroup.alpha = (tmp >= this.time) ? 0 : Mathf.Clamp01 (1 - tmp / this.time);
-				this.toGroup.alpha = (this.counter <= this.time) ? 0 : Mathf.Clamp01 (this.counter / this.time);
+				this.toGroup.alpha = (tmp <= this.time) ? 0 : Mathf.Clamp01 (tmp / this.time - 1);
 
 				if (tmp >= this.time && this.fadeOut) {
 					if (callback != null)

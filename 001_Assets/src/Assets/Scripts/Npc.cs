@@ -159,9 +159,9 @@ public class NPCSet {
             amount--;
         }
 
-        List<Npc> currentSet = NpcManager.GetRandomNPCs(amount);
+        List<Npc> currentSet = NpcManager.GetRandomNPCs(amount + 1);
         foreach (Npc npc in currentSet) {
-            AddNPC(npc);
+            if (amount > 0 && AddNPC(npc)) amount--;
         }
     }
 

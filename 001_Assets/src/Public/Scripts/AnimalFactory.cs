@@ -445,6 +445,8 @@ public class AnimalProperties
         checkedToday = false;
         gotSpecialFoodToday = false;
         hasPlayedToday = false;
+        gotBrushedToday = false;
+        gotStrokedToday = false;
 
         if( properties.health >= Properties.healthChecked)
             properties.health = Properties.healthHealed;

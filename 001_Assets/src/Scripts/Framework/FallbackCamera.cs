@@ -21,6 +21,10 @@ namespace Renvefen.Framework
             // Check if another camera is active
             bool foundOtherCamera = false;
 			
+            if (m_CamerasCache.Length < Camera.allCamerasCount)
+            {
+                m_CamerasCache = new Camera[Camera.allCamerasCount];
+            }
             int camerasCount = Camera.GetAllCameras(m_CamerasCache);
             for(int index = 0; index < camerasCount; index++)
             {

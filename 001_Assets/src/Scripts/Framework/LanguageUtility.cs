@@ -74,7 +74,7 @@ namespace Renvefen.Framework
                 }
                 case SystemLanguage.Spanish:
                 {
-                    isoCode = "en";
+                    isoCode = "es";
                     break;
                 }
                 case SystemLanguage.French:

@@ -35,7 +35,7 @@ namespace Renvefen.Framework
         {
             get
             {
-                return (m_G + m_U + m_I + m_D) != 0;
+                return (m_G | m_U | m_I | m_D) != 0;
             }
         }
 

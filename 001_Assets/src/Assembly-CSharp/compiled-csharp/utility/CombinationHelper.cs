@@ -27,7 +27,7 @@ public static class CombinationHelper
 		for (int i = start; i < elements.Count; i++)
 		{
 			previous[loopCounter] = elements[i];
-			CombinationHelper.RegressiveLoop<T>(i, loopCounter + 1, elementsInCombination, elements, previous, combinations);
+			CombinationHelper.RegressiveLoop<T>(i + 1, loopCounter + 1, elementsInCombination, elements, previous, combinations);
 		}
 	}
 

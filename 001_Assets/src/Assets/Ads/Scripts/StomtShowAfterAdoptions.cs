@@ -21,6 +21,12 @@ public class StomtShowAfterAdoptions : MonoBehaviour
 		this._stomtAPI = this._stomtPopup.GetComponent<StomtAPI>();
 	}
 
+	private void OnDestroy()
+	{
+		AnimalAdoption.AdoptionInstantSuccess -= new Action<PopupRetval>(this.CheckDisplay);
+		AnimalAdoption.AdoptionSuccessAfterFail -= new Action<PopupRetval>(this.CheckDisplay);
+	}
+
 	private void CheckDisplay(PopupRetval val)
 	{
 		if (PlayerPrefs.GetInt("StomtPopupShown", 0) != 0)

@@ -170,10 +170,12 @@ namespace Renvefen.Framework
 			m_DebugState = new LowLevelInputState();
 		
 			// stop vibration after some inactivity
-			if(s_VibrationTime + 0.2f < Time.unscaledTime)
+			if(s_VibrationTime > -1f && s_VibrationTime + 0.2f < Time.unscaledTime)
 			{
 				s_Vibration = Vector2.zero;
 				s_VibrationTime = -1f;
+				for(int i = 0, cnt = m_Devices.Count; i != cnt; ++i)
+					m_Devices[i].SetVibration(0f, 0f);
 			}
 		
 			for(int i = 0, cnt = m_Devices.Count; i != cnt; ++i)

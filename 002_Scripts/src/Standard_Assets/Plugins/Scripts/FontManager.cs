@@ -65,7 +65,7 @@ public class FontManager : MonoBehaviour
             }
         }
 
-        fontCounter.RequestCharactersInTexture( locaChars + "0123456789" ); 
+        fontStd.RequestCharactersInTexture( locaChars + "0123456789" ); 
         fontBold.RequestCharactersInTexture( locaChars + "0123456789" ); 
         fontCounter.RequestCharactersInTexture( "0123456789" ); 
     }

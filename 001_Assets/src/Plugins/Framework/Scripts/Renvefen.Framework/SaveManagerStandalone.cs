@@ -91,7 +91,7 @@ namespace Renvefen.Framework
 
         string GetFilePath(string fileName)
         {
-            string filePath = string.Format("{0}/{1}.save", Application.streamingAssetsPath, fileName);
+            string filePath = string.Format("{0}/{1}.save", Application.persistentDataPath, fileName);
             return filePath;
         }
     }

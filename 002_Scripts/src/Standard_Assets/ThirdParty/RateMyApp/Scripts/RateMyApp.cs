@@ -112,9 +112,10 @@ public class RateMyApp : MonoBehaviour
     {
         //Finally store the new starts to the Player Prefs
         PlayerPrefs.SetInt( key, _starts );
+        starts = _starts;
 
         if ( intervalIndex < _intervals.Length -1 ) {
-            PlayerPrefs.SetInt( keyInterval, intervalIndex +1 );
+            PlayerPrefs.SetInt( keyInterval, ++intervalIndex );
         }
     }
 
@@ -125,7 +126,7 @@ public class RateMyApp : MonoBehaviour
                 Result( 0, "unknown", null );
                 break;
             case 2 : // dont want to rate, already did, whatsoever
-                Result( 0, "no", null );
+                Result( 999, "no", null );
                 break;
 
         }

@@ -166,7 +166,7 @@ namespace Renvefen.Framework
         /// <returns><c>true</c>, if there are more open slots, <c>false</c> otherwise.</returns>
         internal bool AddInstance(EffectRoot instance)
         {
-            if (m_Count >= 3) return false;
+            if (m_Count >= 4) return false;
 
             switch (m_Count)
             {
@@ -182,7 +182,7 @@ namespace Renvefen.Framework
                 instance.m_Id = m_Id;
             }
 
-            return m_Count < 3;
+            return m_Count < 4;
         }
     }
 }

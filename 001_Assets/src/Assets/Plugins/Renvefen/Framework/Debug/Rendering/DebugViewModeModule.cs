@@ -48,6 +48,10 @@ namespace Renvefen.Framework
                     camera.clearFlags = m_ClearFlags;
                     camera.backgroundColor = m_BackgroundColor;
                     break;
+
+                default:
+                    camera.clearFlags = m_ClearFlags;
+                    break;
             }
 
             Shader.SetGlobalTexture(k_Texture0PropertyName, m_Texture0);
