@@ -161,7 +161,9 @@ public class NPCSet {
 
         List<Npc> currentSet = NpcManager.GetRandomNPCs(amount + 1);
         foreach (Npc npc in currentSet) {
-            if (amount > 0 && AddNPC(npc)) amount--;
+            if (amount > 0 && AddNPC(npc)) {
+                amount--;
+            }
         }
     }
 
