@@ -180,15 +180,13 @@ namespace Renvefen.Framework
         public static string CombineStreamingAssetsPath(string fileName)
         {
             fileName = fileName.ToLower();
-            var path = Path.Combine(Application.streamingAssetsPath, fileName);
-            return path;
+            return Path.Combine(Application.streamingAssetsPath, fileName);
         }
 
         public static string CombineBundlePath(string fileName)
         {
             fileName = fileName.ToLower();
-            var path = Path.Combine(Application.streamingAssetsPath, "bundles/" + fileName);
-            return path;
+            return Path.Combine(Application.streamingAssetsPath, "bundles/" + fileName);
         }
 
         /// <summary>

@@ -65,14 +65,12 @@ namespace Renvefen.Framework
 
         public static int GetManifestCount()
         {
-            var count = instance.count;
-            return count;
+            return instance.count;
         }
 
         public static Manifest GetManifest(int index)
         {
-            var mf = instance[index];
-            return mf;
+            return instance[index];
         }
 
         public static Manifest FindManifest(string bundleName)
@@ -150,9 +148,7 @@ namespace Renvefen.Framework
             }
 
             var json = File.ReadAllText(path, Encoding.UTF8);
-            var library = JsonUtility.FromJson<AssetBundleLibrary>(json);
-
-            return library;
+            return JsonUtility.FromJson<AssetBundleLibrary>(json);
         }
 
         public Manifest FindManifestByBundleName(string bundleName)

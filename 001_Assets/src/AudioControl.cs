@@ -10,7 +10,7 @@ public class AudioControl : MonoBehaviour
 
 	private void Start()
 	{
-		obj = GameObject.Instantiate( prefabSource ) as GameObject;
+		obj = GameObject.Instantiate( prefabSource );
 
 		source = obj.GetComponent<AudioSource>();
 		obj.transform.SetParent( transform, false );

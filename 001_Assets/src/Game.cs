@@ -182,7 +182,7 @@ public class Game : MonoBehaviour
 
 			isIngame = true;
 
-			string vKey = Application.version.ToString();
+			string vKey = Application.version;
 			if (tutorial.IsActive == false && instance._showNews == true && PlayerPrefs.HasKey(vKey) == false)
 			{
 				UISystem.ShowPopup(PopupType.news, string.Empty);

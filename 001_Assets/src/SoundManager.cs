@@ -13,8 +13,7 @@ namespace Renvefen.Framework
     {
         public static SoundHandle Acquire(SoundCue cue, Vector3 position)
         {
-            var handle = instance.Acquire(cue, position, false);
-            return handle;
+            return instance.Acquire(cue, position, false);
         }
 
         public static void PlayOneShot(SoundCue cue, Vector3 position)

@@ -107,7 +107,7 @@ public class UICoins : UIGroup
         for(int i = 0; i < _count; i++)
         {
             Coin coin = new Coin();
-            coin.obj = Instantiate(instance.prefab) as GameObject;
+            coin.obj = Instantiate(instance.prefab);
             coin.transform = (RectTransform)coin.obj.transform;
             coin.obj.SetActive(true);
             coin.obj.transform.SetParent(instance.transform, false);

@@ -204,7 +204,7 @@ namespace Store
                 return null;
             }
 
-            var instantiated = (GameObject)Instantiate(instance.entryPrefab);
+            var instantiated = Instantiate(instance.entryPrefab);
             instantiated.SetActive(category == instance._currentCategory);
             instantiated.transform.SetParent(instance.panel, false);
 

@@ -39,8 +39,7 @@ namespace Renvefen.Framework
 
         public static implicit operator String(LocaString s)
         {
-            var result = LocaTextAsset.GetString(s.m_Asset);
-            return result;
+            return LocaTextAsset.GetString(s.m_Asset);
         }
 
         public String Format(params object[] args)
@@ -51,8 +50,7 @@ namespace Renvefen.Framework
 
         public override String ToString()
         {
-            var result = LocaTextAsset.GetString(m_Asset);
-            return result;
+            return LocaTextAsset.GetString(m_Asset);
         }
     }
 }

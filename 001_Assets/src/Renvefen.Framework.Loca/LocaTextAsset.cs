@@ -83,8 +83,7 @@ namespace Renvefen.Framework
 
         public static String GetString(LocaTextAsset asset)
         {
-            var result = GetString(asset, LanguageUtility.gameLanguage);
-            return result;
+            return GetString(asset, LanguageUtility.gameLanguage);
         }
 
         static String GetString(LocaTextAsset asset, LanguageId language)

@@ -34,7 +34,6 @@ public static class ZzzComponent
             return null;
         }
 
-        component = GetComponentInParent<T>(parent, includeInactive);
-        return component;
+        return GetComponentInParent<T>(parent, includeInactive);
     }
 }

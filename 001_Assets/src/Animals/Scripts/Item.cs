@@ -288,8 +288,7 @@ public class Item : ClickTarget
 
 	private Vector3 CalculateWorldSpacePos()
 	{
-		RaycastHit raycastHit = SceneInput.hitInfo;
-		return raycastHit.point;
+		return SceneInput.hitInfo.point;
 	}
 
 	private bool IsTypeAllowed(DropZone _dropZone)

@@ -42,7 +42,7 @@ public class MinigameManager : MonoBehaviour
 			Debug.LogError("no prefab for this minigame found! check the list in the minigame manager");
 			return;
 		}
-		MinigameManager.activeGame = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
+		MinigameManager.activeGame = UnityEngine.Object.Instantiate(gameObject);
 		MinigameManager.activeGame.name = "Minigame_" + _type.ToString();
 		MinigameManager.activeMinigame = _type;
 		switch (_type)

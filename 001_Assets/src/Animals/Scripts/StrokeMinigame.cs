@@ -98,8 +98,8 @@ public class StrokeMinigame : MonoBehaviour
 			this.strokeEffect.transform.position = this.lastHitPosition;
 			ParticleSystem.EmissionModule emission2 = this.strokeEffect.emission;
 			emission2.rateOverTime = new ParticleSystem.MinMaxCurve(7f);
-			_delta.x /= (float)Screen.width;
-			_delta.y /= (float)Screen.height;
+			_delta.x /= Screen.width;
+			_delta.y /= Screen.height;
 			float num = _delta.magnitude;
 			this.AddFingerDelta(num);
 			this.strokeDistance += num;
@@ -160,7 +160,7 @@ public class StrokeMinigame : MonoBehaviour
 		{
 			num += this.fingerDeltas[i];
 		}
-		return num / (float)this.fingerDeltas.Length;
+		return num / this.fingerDeltas.Length;
 	}
 
 	private void AddFingerDelta(float _delta)

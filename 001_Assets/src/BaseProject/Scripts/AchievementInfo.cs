@@ -128,7 +128,7 @@ public class AchievementInfo {
             return 1;
         }
 
-        if ((object)x == (object)y)
+        if (x == y)
             return 0;
         
         int xVal = x.CalculateComparisonValue();

@@ -88,7 +88,7 @@ public class AnimalFactory : MonoBehaviour
             return null;
         }
 
-        Animal newAnimal = Instantiate( variation.basePrefab) as Animal;
+        Animal newAnimal = Instantiate( variation.basePrefab);
         newAnimal.name = variation.prefabId + "_" + variation.name;
 
         variation.CopyToAnimal( newAnimal);

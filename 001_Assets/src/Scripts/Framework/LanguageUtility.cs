@@ -129,9 +129,7 @@ namespace Renvefen.Framework
                 }
             }
                 
-            LanguageId id = CodeToLanguageId(isoCode);
-
-            return id;
+            return CodeToLanguageId(isoCode);
         }
         
         private static LanguageId CodeToLanguageId(string isoCode)

@@ -123,9 +123,7 @@ namespace Renvefen.Framework
         private static RuntimePlatform GetPlatform()
         {
             // Default result
-            RuntimePlatform result = Application.platform;
-            
-            return result;
+            return Application.platform;
         }
     }
 }

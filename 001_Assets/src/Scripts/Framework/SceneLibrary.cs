@@ -49,8 +49,7 @@ namespace Renvefen.Framework
         
         public static SceneLibrary EditorCreateSceneLibrary()
         {
-            SceneLibrary library = new SceneLibrary();
-            return library;
+            return new SceneLibrary();
         }
 
         [Serializable]
@@ -81,9 +80,7 @@ namespace Renvefen.Framework
             
             string data = File.ReadAllText(path, Encoding.UTF8);
             
-            SceneLibrary loadedOwnerConfig = JsonUtility.FromJson<SceneLibrary>(data);
-            
-            return loadedOwnerConfig;
+            return JsonUtility.FromJson<SceneLibrary>(data);
         }
     }
 }

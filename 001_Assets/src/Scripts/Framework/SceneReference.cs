@@ -119,8 +119,7 @@ namespace Renvefen.Framework
         
         public override string ToString()
         {
-            string result = "guid: " + ToGUID(this);
-            return result;
+            return "guid: " + ToGUID(this);
         }
         
         
@@ -131,8 +130,7 @@ namespace Renvefen.Framework
 
         public static string ToGUID(int a, int b, int c, int d)
         {
-            string result = string.Format("{0:x08}{1:x08}{2:x08}{3:x08}", a, b, c, d);
-            return result;
+            return string.Format("{0:x08}{1:x08}{2:x08}{3:x08}", a, b, c, d);
         }
 
         public static SceneReference FromGUID(string assetGUID)

@@ -114,9 +114,7 @@ namespace Renvefen.Framework
 					return false;
 				}
 				
-				bool result = OnCanEnterState();
-			
-				return result;
+				return OnCanEnterState();
 			}
 			
 			public void LeaveState()

@@ -32,9 +32,7 @@ namespace Renvefen.Framework
 
             public string FormatString(VerifyArgs args = null)
             {
-                string s = this.text;
-
-                return s;
+                return this.text;
             }
 
             public override string ToString()
@@ -161,24 +159,20 @@ namespace Renvefen.Framework
 
         private string GetPath(object context)
         {
-            string s = string.Empty;
-            return s;
+            return string.Empty;
         }
 
         private Message CreateMessage(object context, string format, params object[] args)
         {
-            Message m = new Message()
+            return new Message()
             {
                 text = String.Format(format, args)
             };
-
-            return m;
         }
 
         public object FindMonoScriptOfType(Type type)
         {
-            object o = null;
-            return o;
+            return null;
         }
 
         private object ProcessContext(object context)

@@ -23,8 +23,6 @@ public class SequencerWithStartIndex : Sequencer
 
     protected override TaskResult OnUpdate()
     {
-        var result = base.OnUpdate();
-
-        return result;
+        return base.OnUpdate();
     }
 }

@@ -26,7 +26,7 @@ public class QuestHandler : MonoBehaviour {
 		Quest[] qts = gameObject.GetComponentsInChildren<Quest> ();
 		quests = new Quest[qts.Length];
 		for (int i = 0; i < quests.Length; i++) {
-			quests [i] = (Quest)qts [i];
+			quests [i] = qts [i];
 			quests [i].gameObject.SetActive (false);
 		}
 	}

@@ -21,9 +21,7 @@ namespace Renvefen.Framework
                 return null;
             }
 
-            var instance = GameObjectPool.instance.Acquire(prefab);
-
-            return instance;
+            return GameObjectPool.instance.Acquire(prefab);
         }
 
         public static void Return(GameObject pooledInstance)

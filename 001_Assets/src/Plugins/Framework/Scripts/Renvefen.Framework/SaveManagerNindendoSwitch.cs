@@ -33,8 +33,7 @@ namespace Renvefen.Framework
 
         string GetFilePath(string fileName)
         {
-            string filePath = string.Format("{0}:/{1}", k_MountName, fileName);
-            return filePath;
+            return string.Format("{0}:/{1}", k_MountName, fileName);
         }
     }
 }

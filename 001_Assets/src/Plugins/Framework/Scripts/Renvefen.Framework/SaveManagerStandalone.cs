@@ -79,8 +79,7 @@ namespace Renvefen.Framework
                     if(version >= k_SaveDataVersion)
                     {
                         int savedDataSize = reader.ReadInt32();
-                        byte[] data = reader.ReadBytes(savedDataSize);
-                        return data;
+                        return reader.ReadBytes(savedDataSize);
                     }
                 }
             }
@@ -91,8 +90,7 @@ namespace Renvefen.Framework
 
         string GetFilePath(string fileName)
         {
-            string filePath = string.Format("{0}/{1}.save", Application.persistentDataPath, fileName);
-            return filePath;
+            return string.Format("{0}/{1}.save", Application.persistentDataPath, fileName);
         }
     }
 }

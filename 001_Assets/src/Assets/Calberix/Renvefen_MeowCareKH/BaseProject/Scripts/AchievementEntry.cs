@@ -27,7 +27,7 @@ public class AchievementEntry : MonoBehaviour
 
         if (txtTitle != null) {
             bool bMyFound;
-            string s = LocalizationController.Instance.GetLocalizedValue(("AC_" + _data.locaID + "_" + ((int)redeemState+1)), out bMyFound);
+            string s = LocalizationController.Instance.GetLocalizedValue(("AC_" + _data.locaID + "_" + (redeemState+1)), out bMyFound);
             if (bMyFound) {
                 txtTitle.text = s;
             }
@@ -37,7 +37,7 @@ public class AchievementEntry : MonoBehaviour
             }
         }
         if (txtDescription != null)
-            txtDescription.text = LocalizationController.Instance.GetLocalizedValue("ACD_" + _data.locaID).Replace("%s", Mathf.RoundToInt((float)_data.steps[redeemState].target).ToString());
+            txtDescription.text = LocalizationController.Instance.GetLocalizedValue("ACD_" + _data.locaID).Replace("%s", Mathf.RoundToInt(_data.steps[redeemState].target).ToString());
 
         if (_data.redeemCount >= _data.steps.Length) {
             SetState(AchiementState.redeemed);
@@ -50,7 +50,7 @@ public class AchievementEntry : MonoBehaviour
             if (_data.type == AchievementType.StrokeMeter)
                 txtProgress.text = string.Format("{0:F2} / {1:F2}", _data.eventCount, _data.steps[_data.redeemCount].target);
             else
-                txtProgress.text = string.Format("{0:D} / {1:D}", Mathf.RoundToInt(_data.eventCount), Mathf.RoundToInt((float)_data.steps[_data.redeemCount].target));
+                txtProgress.text = string.Format("{0:D} / {1:D}", Mathf.RoundToInt(_data.eventCount), Mathf.RoundToInt(_data.steps[_data.redeemCount].target));
             
             SetState(AchiementState.progress);
             SetCup(_data.redeemCount + 1, _data.steps.Length);

@@ -20,7 +20,7 @@ namespace Renvefen.Framework
             if (m_ElapsedTime >= 1.0f)
             {
                 fps = Time.frameCount - m_Frames;
-                cpuMs = 1.0f / (float)fps * 1000.0f;
+                cpuMs = 1.0f / fps * 1000.0f;
                 m_Frames = Time.frameCount;
                 m_ElapsedTime = 0f;
             }

@@ -35,10 +35,7 @@ namespace Renvefen.Framework
                 return EffectHandle.invalid;
             }
 
-            var im = instance;
-            var value = im.AcquireEffect(prefab, position, rotation);
-
-            return value;
+            return instance.AcquireEffect(prefab, position, rotation);
         }
 
         public static void PlayOneShot(GameObject prefab, Vector3 position, Quaternion rotation)
@@ -48,8 +45,7 @@ namespace Renvefen.Framework
                 return;
             }
 
-            var im = instance;
-            im.PlayOneShot(prefab, position, rotation);
+            instance.PlayOneShot(prefab, position, rotation);
         }
 
         internal static void Return(EffectRoot effect)
