@@ -37,14 +37,14 @@ public class AnimalSaveData
 		fill = new int[targets.Count];
 		for( int i = 0; i < targets.Count; i++ )
 		{
-			int id = targets[i].id;
-			if( id >= targets.Count )
+			int targetId = targets[i].id;
+			if( targetId >= targets.Count )
 			{
 				Debug.LogError( "targetId >= targets.Count" );
 				continue;
 			}
 
-			fill[id] = targets[i].fill;
+			fill[targetId] = targets[i].fill;
 		}
 	}
 

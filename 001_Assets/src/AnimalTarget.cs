@@ -54,8 +54,8 @@ public class AnimalTarget : TargetObject
 		MeshFilter meshFilter = (MeshFilter)GetComponent( typeof( MeshFilter ) );
 		if( meshFilter != null && meshFilter.mesh.name == "Cube Instance" )
 		{
-			MeshRenderer mesh = (MeshRenderer)GetComponent( typeof( MeshRenderer ) );
-			mesh.enabled = false;
+			MeshRenderer meshRenderer = (MeshRenderer)GetComponent( typeof( MeshRenderer ) );
+			meshRenderer.enabled = false;
 		}
 	}
 

@@ -241,7 +241,7 @@ namespace Renvefen.Framework
             {
                 for (int i = 0; i < sceneNames.Count; i++)
                 {
-                    var name0 = sceneNames[i];
+                    var sceneName = sceneNames[i];
 
                     for (int j = sceneNames.Count - 1; j >= i; j--)
                     {
@@ -250,8 +250,8 @@ namespace Renvefen.Framework
                             continue;
                         }
 
-                        var name1 = sceneNames[j];
-                        if (name1.StartsWith(name0 + "_", StringComparison.OrdinalIgnoreCase) == true)
+                        var addonSceneName = sceneNames[j];
+                        if (addonSceneName.StartsWith(sceneName + "_", StringComparison.OrdinalIgnoreCase) == true)
                         {
                             sceneNames.RemoveAt(j);
                         }

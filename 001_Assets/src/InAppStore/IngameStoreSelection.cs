@@ -28,12 +28,12 @@ namespace Store
 		public void SetData(string _id)
 		{
 			Sprite sprite = null;
-			string title = string.Empty, price = string.Empty;
+			string description = string.Empty, price = string.Empty;
 			priceInCoins = 0;
 			TimeSpan specialOfferTime = TimeSpan.MinValue;
 			int amountOwned = 0;
 
-			bool res = IngameStore.GetIapInfos(_id, ref sprite, ref price, ref priceInCoins, ref title, ref specialOfferTime, ref amountOwned);
+			bool res = IngameStore.GetIapInfos(_id, ref sprite, ref price, ref priceInCoins, ref description, ref specialOfferTime, ref amountOwned);
 			
 			if(!res)
 			{
@@ -80,8 +80,8 @@ namespace Store
 				textStandard.gameObject.SetActive(false);
 				textWithCountdown.gameObject.SetActive(true);
 
-				textStandard.text = title;
-				textWithCountdown.text = title;
+				textStandard.text = description;
+				textWithCountdown.text = description;
 
 				textCountdown.text = Mathf.FloorToInt((float)specialOfferTime.TotalHours).ToString("D2") + ":" + specialOfferTime.Minutes.ToString("D2") + ":" + specialOfferTime.Seconds.ToString("D2");
 				
@@ -90,8 +90,8 @@ namespace Store
 			else
 			{
 				textStandard.gameObject.SetActive(true);
-				textStandard.text = title;
-				textWithCountdown.text = title;
+				textStandard.text = description;
+				textWithCountdown.text = description;
 
 				textWithCountdown.gameObject.SetActive(false);
 				countdown.SetActive(false);

@@ -45,13 +45,13 @@ public class DecoItemInfo
 	{
 		if (shopEntry == null) // needs to be created first
 		{
-			GameObject obj = GameObject.Instantiate(_prefab);
-			obj.SetActive(true);
-			obj.transform.SetParent(_parent, false);
-			obj.name = id;
-			obj.transform.localScale = Vector3.one;
+			GameObject entryObject = GameObject.Instantiate(_prefab);
+			entryObject.SetActive(true);
+			entryObject.transform.SetParent(_parent, false);
+			entryObject.name = id;
+			entryObject.transform.localScale = Vector3.one;
 
-			this.shopEntry = obj.GetComponent<DecoShopEntry>();
+			this.shopEntry = entryObject.GetComponent<DecoShopEntry>();
 		}
 
 		// (re-) initialize (updates state)

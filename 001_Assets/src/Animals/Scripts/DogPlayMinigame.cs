@@ -85,9 +85,9 @@ public class DogPlayMinigame : MonoBehaviour
 		GameObject model = _item.GetModel();
 		Mesh mesh = model.GetComponent<MeshFilter>().mesh;
 		_target.GetComponent<MeshFilter>().mesh = mesh;
-		MeshRenderer component = model.GetComponent<MeshRenderer>();
-		MeshRenderer component2 = _target.GetComponent<MeshRenderer>();
-		component2.material = component.material;
+		MeshRenderer modelRenderer = model.GetComponent<MeshRenderer>();
+		MeshRenderer targetRenderer = _target.GetComponent<MeshRenderer>();
+		targetRenderer.material = modelRenderer.material;
 		_target.transform.position = _item.GetWorldSpacePos();
 	}
 

@@ -62,22 +62,22 @@ public class Item : ClickTarget
 	{
 		if (this.Is3DItem())
 		{
-			Vector3 zero = Vector3.zero;
+			Vector3 targetPos = Vector3.zero;
 			if (this.itemState == ItemState.WorldItem)
 			{
-				zero = this.worldSpacePos;
+				targetPos = this.worldSpacePos;
 			}
 			else if (this.itemState == ItemState.ShelfItem)
 			{
-				zero = this.shelfSpacePos;
+				targetPos = this.shelfSpacePos;
 			}
 			if (!this._dontUpdateModel && !this.model.activeInHierarchy)
 			{
 				FranksUtils.SetActiveRecursively(this.model, true);
 			}
-			if (this.modelTrans.position != zero)
+			if (this.modelTrans.position != targetPos)
 			{
-				this.modelTrans.position = zero;
+				this.modelTrans.position = targetPos;
 			}
 			this.screenPos = Vector2.zero;
 		}
@@ -87,10 +87,10 @@ public class Item : ClickTarget
 	{
 		this.fingerPos = FranksUtils.GetFingerPos();
 		Rect rect = new Rect(this.fingerPos.x, this.fingerPos.y, 0f, 0f);
-		int num = 0;
-		int num2 = 0;
-		this.screenPos.x = rect.x - (float)(num / 2);
-		this.screenPos.y = rect.y - (float)(num2 / 2);
+		int width = 0;
+		int height = 0;
+		this.screenPos.x = rect.x - (float)(width / 2);
+		this.screenPos.y = rect.y - (float)(height / 2);
 	}
 
 	private bool Is3DItem()
@@ -130,13 +130,13 @@ public class Item : ClickTarget
 
 	public void OnFingerDown(int _fingerIndex, Vector2 _fingerPos)
 	{
-		bool flag = this.itemState == ItemState.InventoryItem;
-		if (flag)
+		bool isInInventory = this.itemState == ItemState.InventoryItem;
+		if (isInInventory)
 		{
 			return;
 		}
-		bool flag2 = SceneInput.draggedClickable == this.model && this.itemState != ItemState.InventoryItem;
-		if (flag2)
+		bool isModelDragged = SceneInput.draggedClickable == this.model && this.itemState != ItemState.InventoryItem;
+		if (isModelDragged)
 		{
 		}
 	}
@@ -181,8 +181,8 @@ public class Item : ClickTarget
 			{
 				SoundPlayer.Instance.Play(ESound.BuyItem, "");
 			}
-			Vector2 _fingerPos2 = FranksUtils.GetFingerPos();
-			this.SetScreenPosFromFingerPos(_fingerPos2);
+			Vector2 currentFingerPos = FranksUtils.GetFingerPos();
+			this.SetScreenPosFromFingerPos(currentFingerPos);
 		}
 	}
 
@@ -194,8 +194,8 @@ public class Item : ClickTarget
 		}
 		if (this.itemState == ItemState.Dragging)
 		{
-			Vector2 _fingerPos2 = FranksUtils.GetFingerPos();
-			this.SetScreenPosFromFingerPos(_fingerPos2);
+			Vector2 currentFingerPos = FranksUtils.GetFingerPos();
+			this.SetScreenPosFromFingerPos(currentFingerPos);
 		}
 	}
 

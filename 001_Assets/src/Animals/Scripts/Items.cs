@@ -49,15 +49,15 @@ public class Items : ClickTarget
 
 	public static int GetVisibleItemCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < Items.items.Length; i++)
 		{
 			if (Items.items[i].GetItemState() == ItemState.InventoryItem)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static Item FindItem(AnimalTargetType _type, AnimalType _animal)

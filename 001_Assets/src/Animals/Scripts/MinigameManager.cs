@@ -36,28 +36,28 @@ public class MinigameManager : MonoBehaviour
 			Debug.LogWarning("cannot start minigame, there is already a game active");
 			return;
 		}
-		GameObject gameObject = MinigameManager.FindPrefab(_type);
-		if (gameObject == null)
+		GameObject prefab = MinigameManager.FindPrefab(_type);
+		if (prefab == null)
 		{
 			Debug.LogError("no prefab for this minigame found! check the list in the minigame manager");
 			return;
 		}
-		MinigameManager.activeGame = UnityEngine.Object.Instantiate(gameObject);
+		MinigameManager.activeGame = UnityEngine.Object.Instantiate(prefab);
 		MinigameManager.activeGame.name = "Minigame_" + _type.ToString();
 		MinigameManager.activeMinigame = _type;
 		switch (_type)
 		{
 		case MinigameType.PlayOutdoor:
 		{
-			DogPlayMinigame component = MinigameManager.activeGame.GetComponent<DogPlayMinigame>();
-			component.Setup(_item, _area);
+			DogPlayMinigame dogPlayMinigame = MinigameManager.activeGame.GetComponent<DogPlayMinigame>();
+			dogPlayMinigame.Setup(_item, _area);
 			AnalyticsHelper.TrackPetToys(_animal, _item.name, "MiniGame");
 			break;
 		}
 		case MinigameType.Stroke:
 		{
-			StrokeMinigame component2 = MinigameManager.activeGame.GetComponent<StrokeMinigame>();
-			component2.Setup(_animal, _item);
+			StrokeMinigame strokeMinigame = MinigameManager.activeGame.GetComponent<StrokeMinigame>();
+			strokeMinigame.Setup(_animal, _item);
 			break;
 		}
 		}

@@ -96,13 +96,13 @@ public class StrokeMinigame : MonoBehaviour
 		if (this.gameActive)
 		{
 			this.strokeEffect.transform.position = this.lastHitPosition;
-			ParticleSystem.EmissionModule emission2 = this.strokeEffect.emission;
-			emission2.rateOverTime = new ParticleSystem.MinMaxCurve(7f);
+			ParticleSystem.EmissionModule emission = this.strokeEffect.emission;
+			emission.rateOverTime = new ParticleSystem.MinMaxCurve(7f);
 			_delta.x /= Screen.width;
 			_delta.y /= Screen.height;
-			float num = _delta.magnitude;
-			this.AddFingerDelta(num);
-			this.strokeDistance += num;
+			float moveDistance = _delta.magnitude;
+			this.AddFingerDelta(moveDistance);
+			this.strokeDistance += moveDistance;
 			this.fingerMoved = true;
 			AnimalAction.SetProgress(this.strokeDistance / this.maxStroke);
 		}
@@ -141,10 +141,10 @@ public class StrokeMinigame : MonoBehaviour
 	private bool IsFingerOverAnimal(Vector2 _fingerPos)
 	{
 		Clickable clickable = null;
-		GameObject gameObject = SceneInput.Raycast((float)((int)_fingerPos.x), (float)((int)_fingerPos.y));
-		if (gameObject != null)
+		GameObject hitObject = SceneInput.Raycast((float)((int)_fingerPos.x), (float)((int)_fingerPos.y));
+		if (hitObject != null)
 		{
-			clickable = gameObject.GetComponent<Clickable>();
+			clickable = hitObject.GetComponent<Clickable>();
 		}
 		if (clickable != null)
 		{
@@ -155,12 +155,12 @@ public class StrokeMinigame : MonoBehaviour
 
 	private float GetFingerSpeed()
 	{
-		float num = 0f;
+		float sum = 0f;
 		for (int i = 0; i < this.fingerDeltas.Length; i++)
 		{
-			num += this.fingerDeltas[i];
+			sum += this.fingerDeltas[i];
 		}
-		return num / this.fingerDeltas.Length;
+		return sum / this.fingerDeltas.Length;
 	}
 
 	private void AddFingerDelta(float _delta)
@@ -180,16 +180,16 @@ public class StrokeMinigame : MonoBehaviour
 			this.AddFingerDelta(0f);
 		}
 		this.fingerMoved = false;
-		float num = 1f;
+		float animSpeed = 1f;
 		if (this.gameActive)
 		{
-			num = this.GetFingerSpeed() * this.sensitivity + this.minAnimSpeed;
+			animSpeed = this.GetFingerSpeed() * this.sensitivity + this.minAnimSpeed;
 		}
 		if (this.animal != null)
 		{
 			foreach (AnimationState animationState in this.animal.gameObject.GetComponent<Animation>())
 			{
-				animationState.speed = num;
+				animationState.speed = animSpeed;
 			}
 		}
 	}

@@ -181,20 +181,20 @@ public class IngameUI : UIGroup
 			instance.imgTutorialDirection.gameObject.SetActive (false);
 		} else {
 			Vector3 loc = tutorialObject.position + Vector3.up * 1.5f;
-			Vector3 obj = Camera.main.WorldToScreenPoint (loc);
+			Vector3 screenPos = Camera.main.WorldToScreenPoint (loc);
             RectTransform parent = (RectTransform)imgTutorialDirection.rectTransform.parent;
             RectTransform rt = (RectTransform)parent.parent;
 
-			if (RectTransformUtility.RectangleContainsScreenPoint (parent, obj)) {
+			if (RectTransformUtility.RectangleContainsScreenPoint (parent, screenPos)) {
 				if (instance.imgTutorialDirection.gameObject.activeSelf) {
 					instance.imgTutorialDirection.gameObject.SetActive (false);
 				}
-			} else if( RectTransformUtility.RectangleContainsScreenPoint(rt, obj) ) {
+			} else if( RectTransformUtility.RectangleContainsScreenPoint(rt, screenPos) ) {
                 Vector2 border = new Vector2(imgTutorialDirection.rectTransform.rect.width * 0.5f, imgTutorialDirection.rectTransform.rect.height * 0.5f);
 				Rect r = new Rect (border.x, border.y, Camera.main.pixelWidth - imgTutorialDirection.rectTransform.rect.width, Camera.main.pixelHeight - imgTutorialDirection.rectTransform.rect.height);
-				obj = new Vector3 (Mathf.Clamp (obj.x, r.xMin, r.xMax), Mathf.Clamp (obj.y, r.yMin, r.yMax), 0f);
-				imgTutorialDirection.rectTransform.position = obj;
-				instance.imgTutorialDirection.transform.position = obj;
+				screenPos = new Vector3 (Mathf.Clamp (screenPos.x, r.xMin, r.xMax), Mathf.Clamp (screenPos.y, r.yMin, r.yMax), 0f);
+				imgTutorialDirection.rectTransform.position = screenPos;
+				instance.imgTutorialDirection.transform.position = screenPos;
 				if (instance.imgTutorialDirection.gameObject.activeSelf == false) {
 					instance.imgTutorialDirection.gameObject.SetActive (true);
 				}
@@ -207,11 +207,11 @@ public class IngameUI : UIGroup
 				float f = (Mathf.Abs (pCam.x) > Mathf.Abs (pCam.y)) ? Mathf.Abs (pCam.x) : Mathf.Abs (pCam.y);
 				coords = new Vector2 (pCam.x / f, pCam.y / f);
 				coords = coords * 0.5f + new Vector2(0.5f, 0.5f);
-				obj = Camera.main.ViewportToScreenPoint (coords);
+				screenPos = Camera.main.ViewportToScreenPoint (coords);
                 Vector2 border = new Vector2(imgTutorialDirection.rectTransform.rect.width * 0.5f, imgTutorialDirection.rectTransform.rect.height * 0.5f);
                 Rect r = new Rect (border.x, border.y, Camera.main.pixelWidth - imgTutorialDirection.rectTransform.rect.width, Camera.main.pixelHeight - imgTutorialDirection.rectTransform.rect.height);
-				obj = new Vector3 (Mathf.Clamp (obj.x, r.xMin, r.xMax), Mathf.Clamp (obj.y, r.yMin, r.yMax), 0f);
-				imgTutorialDirection.rectTransform.position = obj;
+				screenPos = new Vector3 (Mathf.Clamp (screenPos.x, r.xMin, r.xMax), Mathf.Clamp (screenPos.y, r.yMin, r.yMax), 0f);
+				imgTutorialDirection.rectTransform.position = screenPos;
 				if (instance.imgTutorialDirection.gameObject.activeSelf == false) {
 					instance.imgTutorialDirection.gameObject.SetActive (true);
 				}

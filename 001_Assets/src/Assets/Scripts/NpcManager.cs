@@ -27,11 +27,11 @@ public class NpcManager : MonoBehaviour {
                 Debug.LogError("npc " + npcs[i].id + " - has no image!");
             }
 
-            AnimalCombination simulatedAnimalCombination = new AnimalCombination(npcs[i].wantedAnimals);
-            if (NPCsByAnimalCombination.ContainsKey(simulatedAnimalCombination)) {
-                NPCsByAnimalCombination[simulatedAnimalCombination].Add(npcs[i]);
+            AnimalCombination wantedCombination = new AnimalCombination(npcs[i].wantedAnimals);
+            if (NPCsByAnimalCombination.ContainsKey(wantedCombination)) {
+                NPCsByAnimalCombination[wantedCombination].Add(npcs[i]);
             } else {
-                NPCsByAnimalCombination.Add(simulatedAnimalCombination, new List<Npc>() {npcs[i]});
+                NPCsByAnimalCombination.Add(wantedCombination, new List<Npc>() {npcs[i]});
             }
         }
     }

@@ -12,8 +12,8 @@ public class OverlaySwitcher : UIGroup
 {
     public OverlayPicture[] variations;
 
-    public System.Action callback1 = () => {};
-    public System.Action callback2 = () => {};
+    public System.Action onOverlayVisible = () => {};
+    public System.Action onOverlayHidden = () => {};
 
     private static OverlaySwitcher instance;
 
@@ -44,12 +44,12 @@ public class OverlaySwitcher : UIGroup
 
         if (_type == UIAnimEventType.visible)
         {
-            this.callback1();
+            this.onOverlayVisible();
             this.animator.SetBool("show", false);
         }
         else if (_type == UIAnimEventType.hidden)
         {
-            this.callback2();
+            this.onOverlayHidden();
 
             for (int i = 0; i < this.variations.Length; i++)
             {
@@ -60,8 +60,8 @@ public class OverlaySwitcher : UIGroup
 
     public static void Switch(OverlayType _type, System.Action _callbackOnOverlayVisible, System.Action _callbackOnOverlayHidden)
     {
-        instance.callback1 = _callbackOnOverlayVisible;
-        instance.callback2 = _callbackOnOverlayHidden;
+        instance.onOverlayVisible = _callbackOnOverlayVisible;
+        instance.onOverlayHidden = _callbackOnOverlayHidden;
 
         for (int i = 0; i < instance.variations.Length; i++)
         {

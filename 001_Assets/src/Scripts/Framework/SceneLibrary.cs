@@ -63,11 +63,11 @@ namespace Renvefen.Framework
 
         public void AddScene(string sceneName, SceneReference sceneRef)
         {
-            var newChoiceItem = new SceneLibrary.Entry();
-            newChoiceItem.sceneName = sceneName;
-            newChoiceItem.sceneRef = sceneRef;
+            var entry = new SceneLibrary.Entry();
+            entry.sceneName = sceneName;
+            entry.sceneRef = sceneRef;
             
-            m_List.Add(newChoiceItem);
+            m_List.Add(entry);
         }
         
         private static SceneLibrary LoadFromFile(string path)

@@ -23,9 +23,9 @@ public class RewardsHelper
 
         Vector3 orientation = camTransform.forward;
 
-        float y = (camTransform.position.y - targetPosition.y) / orientation.y;
+        float distanceAlongForward = (camTransform.position.y - targetPosition.y) / orientation.y;
 
-        Vector3 newpos = new Vector3(orientation.x * y + targetPosition.x, camTransform.position.y, orientation.z * y + targetPosition.z);
+        Vector3 newpos = new Vector3(orientation.x * distanceAlongForward + targetPosition.x, camTransform.position.y, orientation.z * distanceAlongForward + targetPosition.z);
 
         CamControl.SetMode(CamMode.free, new MovePosition(newpos, camTransform.rotation, Camera.main.fieldOfView), time);
     }

@@ -74,12 +74,12 @@ public abstract class AbstractTask : MonoBehaviour
 	{
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			var transform = this.transform.GetChild(i);
-			if (!transform.gameObject.activeSelf)
+			var child = this.transform.GetChild(i);
+			if (!child.gameObject.activeSelf)
 			{
 				continue;
 			}
-			var item = transform.GetComponent<AbstractTask>();
+			var item = child.GetComponent<AbstractTask>();
 			if (item != null && item.enabled)
 			{
 				list.Add(item);

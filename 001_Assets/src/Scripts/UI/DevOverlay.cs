@@ -14,8 +14,8 @@ namespace Renvefen.Game
 		private StringBuilder m_StringBuilder = new StringBuilder(256);
 
 		private const string k_ColorGood = "#70ff70ff";
-		private const string k_ColorNotGood = "#ff5050ff";
-		private const string k_ColorReallyBad = "#ffa070ff";
+		private const string k_ColorReallyBad = "#ff5050ff";
+		private const string k_ColorNotGood = "#ffa070ff";
 
 		void Awake()
 		{
@@ -59,9 +59,9 @@ namespace Renvefen.Game
 			var fpsColor = k_ColorGood;
 
 			if (PerformanceTracker.fps < 30)
-				fpsColor = k_ColorNotGood;
-			else if (PerformanceTracker.fps < 59)
 				fpsColor = k_ColorReallyBad;
+			else if (PerformanceTracker.fps < 59)
+				fpsColor = k_ColorNotGood;
 
 			stringBuilder.AppendFormat(
 				"<color={2}>{0:F2}ms ({1} FPS)</color>, ",
@@ -77,9 +77,9 @@ namespace Renvefen.Game
 			var memoryColor = k_ColorGood;
 
 			if (usage >= GetTotalAvailableMemorySize() * 0.9f)
-				memoryColor = k_ColorNotGood;
-			else if (usage >= GetTotalAvailableMemorySize() * 0.75f)
 				memoryColor = k_ColorReallyBad;
+			else if (usage >= GetTotalAvailableMemorySize() * 0.75f)
+				memoryColor = k_ColorNotGood;
 
 			stringBuilder.AppendFormat(
 				"Mem: <color={2}>{0:F2}mb ({1:F0}%)</color>, ",

@@ -7,9 +7,9 @@ public class RateWrapper : MonoBehaviour
 
 	private const string _supportSubject = "Petworld";
 
-	private const string _idYes = "BUTTON_NO";
+	private const string _idNo = "BUTTON_NO";
 
-	private const string _idNo = "BUTTON_YES";
+	private const string _idYes = "BUTTON_YES";
 
 	private const string _idLike = "RATE_MY_APP_LIKE";
 
@@ -22,7 +22,7 @@ public class RateWrapper : MonoBehaviour
 
 	public void ShowRatingPopup(PopupRetval val)
 	{
-		string[] localizedStrings = this.GetLocalizedStrings("RATE_MY_APP_LIKE");
+		string[] localizedStrings = this.GetLocalizedStrings(_idLike);
 		UISystem.ShowPopup(PopupType.rating, localizedStrings, new Sprite[0], RatingPopupResult);
 	}
 
@@ -31,8 +31,8 @@ public class RateWrapper : MonoBehaviour
 		return new string[]
 		{
 			LocalizationController.Instance.GetLocalizedValue(bodyID),
-			LocalizationController.Instance.GetLocalizedValue("BUTTON_NO"),
-			LocalizationController.Instance.GetLocalizedValue("BUTTON_YES")
+			LocalizationController.Instance.GetLocalizedValue(_idNo),
+			LocalizationController.Instance.GetLocalizedValue(_idYes)
 		};
 	}
 
@@ -44,7 +44,7 @@ public class RateWrapper : MonoBehaviour
 			return;
 		}
 		RateMyApp.Instance.SetPopupResult((int)val);
-		string[] localizedStrings = this.GetLocalizedStrings("RATE_MY_APP_FEEDBACK");
+		string[] localizedStrings = this.GetLocalizedStrings(_idFeedback);
 		UISystem.ShowPopup(PopupType.rating, localizedStrings, new Sprite[0], new Action<PopupRetval>(this.PopupFeedbackResult));
 	}
 

@@ -65,7 +65,7 @@ namespace Store
 					this.items[i].state = IapState.hidden;
 				}
 				string id = this.items[i].id;
-				string text = "GooglePlay";
+				string storeName = "GooglePlay";
 				string skuGoogle = this.items[i].skuGoogle;
 				configurationBuilder.AddProduct(id, ProductType.NonConsumable, new IDs
 				{
@@ -73,7 +73,7 @@ namespace Store
 						skuGoogle,
 						new string[]
 						{
-							text
+							storeName
 						}
 					}
 				});
@@ -503,16 +503,16 @@ namespace Store
 					}
 				}
 				list.Sort(new Comparison<IapItem>(IapItem.Compare));
-				string text = string.Empty;
+				string firstAvailableId = string.Empty;
 				for (int j = 0; j < list.Count; j++)
 				{
 					if (list[j].state == IapState.available)
 					{
 						TimeSpan specialOfferTime = IngameStore.GetSpecialOfferTime(list[j].id);
 						IngameStoreUI.AddEntry(list[j].id, list[j].icon, list[j].title, list[j].amount > 0, specialOfferTime > TimeSpan.MinValue && specialOfferTime < TimeSpan.MaxValue, list[j].Category);
-						if (string.IsNullOrEmpty(text) && list[j].amount <= 0)
+						if (string.IsNullOrEmpty(firstAvailableId) && list[j].amount <= 0)
 						{
-							text = list[j].id;
+							firstAvailableId = list[j].id;
 						}
 					}
 					else if (list[j].state == IapState.purchased)
@@ -524,64 +524,64 @@ namespace Store
 				{
 					IngameStoreUI.OnPurchase();
 				}
-				else if (string.IsNullOrEmpty(text))
+				else if (string.IsNullOrEmpty(firstAvailableId))
 				{
 					IngameStoreUI.SetSelection(list[0].id, false);
 				}
 				else
 				{
-					IngameStoreUI.SetSelection(text, false);
+					IngameStoreUI.SetSelection(firstAvailableId, false);
 				}
 			}
 			else
 			{
-				List<IapItem> list2 = new List<IapItem>();
-				List<IapItem> list3 = new List<IapItem>();
-				List<IapItem> list4 = new List<IapItem>();
-				List<IapItem> list5 = new List<IapItem>();
+				List<IapItem> matchingItems = new List<IapItem>();
+				List<IapItem> containingItems = new List<IapItem>();
+				List<IapItem> otherItems = new List<IapItem>();
+				List<IapItem> ownedItems = new List<IapItem>();
 				for (int k = 0; k < IngameStore.instance.items.Length; k++)
 				{
 					if (IngameStore.instance.items[k].state != IapState.hidden)
 					{
 						if (IngameStore.instance.items[k].amount > 0)
 						{
-							list5.Add(IngameStore.instance.items[k]);
+							ownedItems.Add(IngameStore.instance.items[k]);
 						}
 						else if (IngameStore.instance.items[k].id.Equals(_sortID))
 						{
-							list2.Add(IngameStore.instance.items[k]);
+							matchingItems.Add(IngameStore.instance.items[k]);
 						}
 						else if (IngameStore.instance.items[k].Contains(_sortID))
 						{
-							list3.Add(IngameStore.instance.items[k]);
+							containingItems.Add(IngameStore.instance.items[k]);
 						}
 						else
 						{
-							list4.Add(IngameStore.instance.items[k]);
+							otherItems.Add(IngameStore.instance.items[k]);
 						}
 					}
 				}
-				list2.Sort(new Comparison<IapItem>(IapItem.Compare));
-				list3.Sort(new Comparison<IapItem>(IapItem.Compare));
-				list4.Sort(new Comparison<IapItem>(IapItem.Compare));
-				for (int l = 0; l < list2.Count; l++)
+				matchingItems.Sort(new Comparison<IapItem>(IapItem.Compare));
+				containingItems.Sort(new Comparison<IapItem>(IapItem.Compare));
+				otherItems.Sort(new Comparison<IapItem>(IapItem.Compare));
+				for (int l = 0; l < matchingItems.Count; l++)
 				{
-					TimeSpan specialOfferTime2 = IngameStore.GetSpecialOfferTime(list2[l].id);
-					IngameStoreUI.AddEntry(list2[l].id, list2[l].icon, list2[l].title, list2[l].amount > 0, specialOfferTime2 > TimeSpan.MinValue && specialOfferTime2 < TimeSpan.MaxValue, list2[l].Category);
+					TimeSpan specialOfferTime = IngameStore.GetSpecialOfferTime(matchingItems[l].id);
+					IngameStoreUI.AddEntry(matchingItems[l].id, matchingItems[l].icon, matchingItems[l].title, matchingItems[l].amount > 0, specialOfferTime > TimeSpan.MinValue && specialOfferTime < TimeSpan.MaxValue, matchingItems[l].Category);
 				}
-				for (int m = 0; m < list3.Count; m++)
+				for (int m = 0; m < containingItems.Count; m++)
 				{
-					TimeSpan specialOfferTime3 = IngameStore.GetSpecialOfferTime(list3[m].id);
-					IngameStoreUI.AddEntry(list3[m].id, list3[m].icon, list3[m].title, list3[m].amount > 0, specialOfferTime3 > TimeSpan.MinValue && specialOfferTime3 < TimeSpan.MaxValue, list3[m].Category);
+					TimeSpan specialOfferTime = IngameStore.GetSpecialOfferTime(containingItems[m].id);
+					IngameStoreUI.AddEntry(containingItems[m].id, containingItems[m].icon, containingItems[m].title, containingItems[m].amount > 0, specialOfferTime > TimeSpan.MinValue && specialOfferTime < TimeSpan.MaxValue, containingItems[m].Category);
 				}
-				for (int n = 0; n < list4.Count; n++)
+				for (int n = 0; n < otherItems.Count; n++)
 				{
-					TimeSpan specialOfferTime4 = IngameStore.GetSpecialOfferTime(list4[n].id);
-					IngameStoreUI.AddEntry(list4[n].id, list4[n].icon, list4[n].title, list4[n].amount > 0, specialOfferTime4 > TimeSpan.MinValue && specialOfferTime4 < TimeSpan.MaxValue, list4[n].Category);
+					TimeSpan specialOfferTime = IngameStore.GetSpecialOfferTime(otherItems[n].id);
+					IngameStoreUI.AddEntry(otherItems[n].id, otherItems[n].icon, otherItems[n].title, otherItems[n].amount > 0, specialOfferTime > TimeSpan.MinValue && specialOfferTime < TimeSpan.MaxValue, otherItems[n].Category);
 				}
-				for (int num = 0; num < list5.Count; num++)
+				for (int num = 0; num < ownedItems.Count; num++)
 				{
-					IngameStoreUI.AddEntry(list5[num].id, list5[num].icon, list5[num].title, list5[num].amount > 0, false, list5[num].Category);
+					IngameStoreUI.AddEntry(ownedItems[num].id, ownedItems[num].icon, ownedItems[num].title, ownedItems[num].amount > 0, false, ownedItems[num].Category);
 				}
 				if (_freshBought)
 				{
@@ -758,19 +758,19 @@ namespace Store
 			{
 				return;
 			}
-			int i = -1;
-			for (int j = 0; j < IngameStore.instance.items.Length; j++)
+			int itemIndex = -1;
+			for (int i = 0; i < IngameStore.instance.items.Length; i++)
 			{
-				if (item == IngameStore.instance.items[j])
+				if (item == IngameStore.instance.items[i])
 				{
-					i = j;
+					itemIndex = i;
 				}
 			}
-			if (i == -1 || IngameStore.instance.items[i] == null || IngameStore.instance.items[i].amount != 0)
+			if (itemIndex == -1 || IngameStore.instance.items[itemIndex] == null || IngameStore.instance.items[itemIndex].amount != 0)
 			{
 				return;
 			}
-			IngameStore.StartSpecialOffer(i);
+			IngameStore.StartSpecialOffer(itemIndex);
 		}
 
 		public static void StartSpecialOffer(int itemIndex)
@@ -839,12 +839,12 @@ namespace Store
 
 		public static void TryDisplayingSpecialOffer()
 		{
-			IapItem specialOfferItem = IngameStore.GetSpecialOfferItem();
+			IapItem previousOfferItem = IngameStore.GetSpecialOfferItem();
 			IngameStore.CheckForSpecialOffers();
-			IapItem specialOfferItem2 = IngameStore.GetSpecialOfferItem();
-			if (specialOfferItem2 != null && IngameStore.GetSpecialOfferTime(specialOfferItem2.id) != TimeSpan.MinValue && specialOfferItem != specialOfferItem2)
+			IapItem currentOfferItem = IngameStore.GetSpecialOfferItem();
+			if (currentOfferItem != null && IngameStore.GetSpecialOfferTime(currentOfferItem.id) != TimeSpan.MinValue && previousOfferItem != currentOfferItem)
 			{
-				if (specialOfferItem2.type == IapType.item || IngameStore.CheckBundleShouldBeSold(specialOfferItem2))
+				if (currentOfferItem.type == IapType.item || IngameStore.CheckBundleShouldBeSold(currentOfferItem))
 				{
 					UISystem.ShowPopup(PopupType.specialOffer, string.Empty, null);
 				}

@@ -224,10 +224,10 @@ public class TargetFollower : MonoBehaviour {
 		
 		transform.LookAt(target.gameObject.transform);
 		
-		Vector3 vdata = transform.eulerAngles;
-		vdata.x = 0;
-		vdata.z = 0;
-		transform.eulerAngles = vdata;
+		Vector3 eulerAngles = transform.eulerAngles;
+		eulerAngles.x = 0;
+		eulerAngles.z = 0;
+		transform.eulerAngles = eulerAngles;
 		
 		Vector3 pos = target.gameObject.transform.position;
 		

@@ -88,7 +88,7 @@ public class AnalyticsHelper : MonoBehaviour
 
 	public static void OnPurchaseHandler(string name, bool bougtWithCoins)
 	{
-		int @int = PlayerPrefs.GetInt("session", 1);
+		int session = PlayerPrefs.GetInt("session", 1);
 		Dictionary<string, object> dictionary = new Dictionary<string, object>
 		{
 			{
@@ -97,7 +97,7 @@ public class AnalyticsHelper : MonoBehaviour
 			},
 			{
 				"session",
-				@int
+				session
 			}
 		};
 		AnalyticsHelper.AddDayToTrackingData(ref dictionary);
@@ -152,21 +152,21 @@ public class AnalyticsHelper : MonoBehaviour
 	{
 		List<AnimalType> allowedAnimalTypes = Game.animalFactory.GetAllowedAnimalTypes();
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		bool flag = false;
+		bool playedAny = false;
 		foreach (AnimalType animalType in allowedAnimalTypes)
 		{
 			if (animalType == AnimalType.Cat || animalType == AnimalType.Dog || animalType == AnimalType.Foal)
 			{
-				bool flag2 = AnalyticsHelper._playedToday.Contains(animalType);
-				dictionary.Add(animalType.ToString(), flag2);
-				flag = (flag || flag2);
+				bool played = AnalyticsHelper._playedToday.Contains(animalType);
+				dictionary.Add(animalType.ToString(), played);
+				playedAny = (playedAny || played);
 			}
 		}
 		if (dictionary.Count == 0)
 		{
 			return;
 		}
-		dictionary.Add("Any", flag);
+		dictionary.Add("Any", playedAny);
 		AnalyticsHelper.SendTrackingEvent("pet_play_data", dictionary);
 		AnalyticsHelper._playedToday = new List<AnimalType>();
 	}
@@ -279,164 +279,164 @@ public class AnalyticsHelper : MonoBehaviour
 		{
 			AnalyticsHelper._sentNPCsCompleted = true;
 		}
-		int num;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Bunny, out num);
-		int value;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Hamster, out value);
-		int num2;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.GuineaPig, out num2);
-		int num3;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Cat, out num3);
-		int num4;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Dog, out num4);
-		int num5;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Foal, out num5);
-		int num6;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Bird, out num6);
-		int num7;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Reptile, out num7);
-		int num8;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Turtle, out num8);
-		int num9;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Pig, out num9);
-		int num10;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Squirrel, out num10);
-		int num11;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Sheep, out num11);
-		int num12;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Goat, out num12);
-		int num13;
-		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Reindeer, out num13);
+		int bunnies;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Bunny, out bunnies);
+		int hamsters;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Hamster, out hamsters);
+		int guineaPigs;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.GuineaPig, out guineaPigs);
+		int cats;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Cat, out cats);
+		int dogs;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Dog, out dogs);
+		int foals;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Foal, out foals);
+		int birds;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Bird, out birds);
+		int reptiles;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Reptile, out reptiles);
+		int turtles;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Turtle, out turtles);
+		int pigs;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Pig, out pigs);
+		int squirrels;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Squirrel, out squirrels);
+		int sheep;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Sheep, out sheep);
+		int goats;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Goat, out goats);
+		int reindeer;
+		Game.animalFactory.animalsNotCaredFor.TryGetValue(AnimalType.Reindeer, out reindeer);
 		Dictionary<string, object> dictionary = new Dictionary<string, object>
 		{
 			{
 				"bunny",
-				num
+				bunnies
 			},
 			{
 				"guineapig",
-				num2
+				guineaPigs
 			},
 			{
 				"hamster",
-				value
+				hamsters
 			}
 		};
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Dog))
 		{
-			dictionary.Add("dog", num4);
+			dictionary.Add("dog", dogs);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Cat))
 		{
-			dictionary.Add("cat", num3);
+			dictionary.Add("cat", cats);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Bird))
 		{
-			dictionary.Add("bird", num6);
+			dictionary.Add("bird", birds);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Reptile))
 		{
-			dictionary.Add("reptile", num7);
+			dictionary.Add("reptile", reptiles);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Squirrel))
 		{
-			dictionary.Add("squirrel", num10);
+			dictionary.Add("squirrel", squirrels);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Foal))
 		{
-			dictionary.Add("foal", num5);
+			dictionary.Add("foal", foals);
 		}
 		Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Goat))
 		{
-			dictionary2.Add("goat", num12);
+			dictionary2.Add("goat", goats);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Sheep))
 		{
-			dictionary2.Add("sheep", num11);
+			dictionary2.Add("sheep", sheep);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Pig))
 		{
-			dictionary2.Add("pig", num9);
+			dictionary2.Add("pig", pigs);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Reindeer))
 		{
-			dictionary2.Add("reindeer", num13);
+			dictionary2.Add("reindeer", reindeer);
 		}
 		AnalyticsHelper.SendTrackingEvent("pets_no_care_" + time, dictionary);
 		if (dictionary2.Count > 0)
 		{
 			AnalyticsHelper.SendTrackingEvent("pets_no_care_" + time, dictionary2);
 		}
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Bunny, out num);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Hamster, out value);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.GuineaPig, out num2);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Cat, out num3);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Dog, out num4);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Foal, out num5);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Bird, out num6);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Reptile, out num7);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Turtle, out num8);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Pig, out num9);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Squirrel, out num10);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Sheep, out num11);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Goat, out num12);
-		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Reindeer, out num13);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Bunny, out bunnies);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Hamster, out hamsters);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.GuineaPig, out guineaPigs);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Cat, out cats);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Dog, out dogs);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Foal, out foals);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Bird, out birds);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Reptile, out reptiles);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Turtle, out turtles);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Pig, out pigs);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Squirrel, out squirrels);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Sheep, out sheep);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Goat, out goats);
+		Game.animalFactory.animalsCaredFor.TryGetValue(AnimalType.Reindeer, out reindeer);
 		dictionary = new Dictionary<string, object>
 		{
 			{
 				"bunny",
-				num
+				bunnies
 			},
 			{
 				"guineapig",
-				num2
+				guineaPigs
 			},
 			{
 				"hamster",
-				value
+				hamsters
 			}
 		};
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Dog))
 		{
-			dictionary.Add("dog", num4);
+			dictionary.Add("dog", dogs);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Cat))
 		{
-			dictionary.Add("cat", num3);
+			dictionary.Add("cat", cats);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Bird))
 		{
-			dictionary.Add("bird", num6);
+			dictionary.Add("bird", birds);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Reptile))
 		{
-			dictionary.Add("reptile", num7);
+			dictionary.Add("reptile", reptiles);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Squirrel))
 		{
-			dictionary.Add("squirrel", num10);
+			dictionary.Add("squirrel", squirrels);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Foal))
 		{
-			dictionary.Add("foal", num5);
+			dictionary.Add("foal", foals);
 		}
 		dictionary2 = new Dictionary<string, object>();
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Goat))
 		{
-			dictionary2.Add("goat", num12);
+			dictionary2.Add("goat", goats);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Sheep))
 		{
-			dictionary2.Add("sheep", num11);
+			dictionary2.Add("sheep", sheep);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Pig))
 		{
-			dictionary2.Add("pig", num9);
+			dictionary2.Add("pig", pigs);
 		}
 		if (Game.animalFactory.IsTypeAllowed(AnimalType.Reindeer))
 		{
-			dictionary2.Add("reindeer", num13);
+			dictionary2.Add("reindeer", reindeer);
 		}
 		AnalyticsHelper.SendTrackingEvent("pets_care_" + time, dictionary);
 		if (dictionary2.Count > 0)
@@ -458,14 +458,14 @@ public class AnalyticsHelper : MonoBehaviour
 				}
 			};
 		}
-		string text = "save_" + index;
-		if (AnalyticsHelper._saveGameData.ContainsKey(text))
+		string saveKey = "save_" + index;
+		if (AnalyticsHelper._saveGameData.ContainsKey(saveKey))
 		{
-			AnalyticsHelper._saveGameData[text] = data.day;
+			AnalyticsHelper._saveGameData[saveKey] = data.day;
 		}
 		else
 		{
-			AnalyticsHelper._saveGameData.Add(text, data.day);
+			AnalyticsHelper._saveGameData.Add(saveKey, data.day);
 			AnalyticsHelper._saveGameData["count"] = (int)AnalyticsHelper._saveGameData["count"] + 1;
 		}
 	}

@@ -29,7 +29,7 @@ public class StomtShowAfterAdoptions : MonoBehaviour
 
 	private void CheckDisplay(PopupRetval val)
 	{
-		if (PlayerPrefs.GetInt("StomtPopupShown", 0) != 0)
+		if (PlayerPrefs.GetInt(saveName, 0) != 0)
 		{
 			return;
 		}
@@ -41,7 +41,7 @@ public class StomtShowAfterAdoptions : MonoBehaviour
 		{
 			this.SetLabels();
 			this._stomtPopup.ShowWidget();
-			PlayerPrefs.SetInt("StomtPopupShown", 1);
+			PlayerPrefs.SetInt(saveName, 1);
 		}
 	}
 
@@ -51,23 +51,23 @@ public class StomtShowAfterAdoptions : MonoBehaviour
 		{
 			this._stomtAPI = this._stomtPopup.GetComponent<StomtAPI>();
 		}
-		string text = "v" + Application.version;
-		string text2 = "none";
-		text2 = "google";
-		string text3;
+		string versionLabel = "v" + Application.version;
+		string storeLabel = "none";
+		storeLabel = "google";
+		string userTypeLabel;
 		if (Store.IngameStore.AnyIAPBought)
 		{
-			text3 = "paying";
+			userTypeLabel = "paying";
 		}
 		else
 		{
-			text3 = "non-paying";
+			userTypeLabel = "non-paying";
 		}
 		this._stomtAPI.Labels = new string[]
 		{
-			text,
-			text2,
-			text3
+			versionLabel,
+			storeLabel,
+			userTypeLabel
 		};
 		this._stomtAPI.AddCustomKeyValuePair("model", SystemInfo.deviceModel);
 		this._stomtAPI.AddCustomKeyValuePair("language", LocalizationController.Instance.Language.ToString());

@@ -5,7 +5,7 @@ public class WaitForTimeTask : AbstractTask, ISkippableTask
 	[SerializeField]
 	private float _duration;
 
-	private float _value;
+	private float _waitTime;
 
 	public bool ShouldBeSkipped
 	{
@@ -18,12 +18,12 @@ public class WaitForTimeTask : AbstractTask, ISkippableTask
 	protected override void OnEnter()
 	{
 		base.OnEnter();
-		this._value = this._duration;
+		this._waitTime = this._duration;
 	}
 
 	protected override TaskResult OnUpdate()
 	{
-		if (base.elapsedStateTime >= this._value)
+		if (base.elapsedStateTime >= this._waitTime)
 		{
 			return TaskResult.Success;
 		}

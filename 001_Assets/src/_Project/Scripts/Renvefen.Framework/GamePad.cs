@@ -439,7 +439,7 @@ namespace Renvefen.Framework
 			}
 		
 			// update high level input
-		    const float repeatDelay = 0.1f;
+		    const float anyInputThreshold = 0.1f;
 			
 			// menu navigation
 			menuAnalogStick = new Vector2(m_State.menuHorizontal, m_State.menuVertical);
@@ -590,7 +590,7 @@ namespace Renvefen.Framework
 			if(dpadDown.hold) dpad.y = -1f;
 		
 			// misc state
-			anyInput = menuAnalogStick.magnitude > repeatDelay ||
+			anyInput = menuAnalogStick.magnitude > anyInputThreshold ||
 			    		menuSubmit.hold || 
 						menuCancel.hold || 
 						menuPause.hold ||

@@ -27,7 +27,7 @@ namespace Renvefen.Framework
                     case RuntimePlatform.LinuxPlayer: s_Instance = new SaveManagerStandalone(); break;
                     case RuntimePlatform.Android:
                     case RuntimePlatform.IPhonePlayer: s_Instance = new SaveManagerPlayerPrefs(); break;
-                    case RuntimePlatform.Switch: s_Instance = new SaveManagerNindendoSwitch(); break;
+                    case RuntimePlatform.Switch: s_Instance = new SaveManagerNintendoSwitch(); break;
                 }
             }
 

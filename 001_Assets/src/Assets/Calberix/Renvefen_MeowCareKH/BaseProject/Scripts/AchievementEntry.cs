@@ -26,9 +26,9 @@ public class AchievementEntry : MonoBehaviour
         int redeemState = _data.redeemCount < _data.steps.Length ? _data.redeemCount : _data.redeemCount - 1;
 
         if (txtTitle != null) {
-            bool bMyFound;
-            string s = LocalizationController.Instance.GetLocalizedValue(("AC_" + _data.locaID + "_" + (redeemState+1)), out bMyFound);
-            if (bMyFound) {
+            bool found;
+            string s = LocalizationController.Instance.GetLocalizedValue(("AC_" + _data.locaID + "_" + (redeemState+1)), out found);
+            if (found) {
                 txtTitle.text = s;
             }
             else

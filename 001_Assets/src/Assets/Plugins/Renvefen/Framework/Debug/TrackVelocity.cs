@@ -32,8 +32,8 @@ namespace Renvefen.Framework
 
 
         Vector3 m_PrevPosition;
-        float m_ElapsedTime;
         float m_MovedMeters;
+        float m_ElapsedTime;
 
         float m_AvgSpeed;
 
@@ -48,14 +48,14 @@ namespace Renvefen.Framework
             Vector3 posDiff = currPosition - m_PrevPosition;
             float dist = posDiff.magnitude;
 
-            m_MovedMeters += Time.deltaTime;
-            m_ElapsedTime += dist;
+            m_ElapsedTime += Time.deltaTime;
+            m_MovedMeters += dist;
 
-            if (m_MovedMeters >= 1.0f)
+            if (m_ElapsedTime >= 1.0f)
             {
-                m_AvgSpeed = m_ElapsedTime;
-                m_MovedMeters = 0;
+                m_AvgSpeed = m_MovedMeters;
                 m_ElapsedTime = 0;
+                m_MovedMeters = 0;
             }
 
             m_PrevPosition = currPosition;

@@ -5,7 +5,7 @@ namespace Renvefen.Framework
     /// <summary>
     /// Mid-layer between game scripts and platform specific save/load implementation.
     /// </summary>
-    public sealed class SaveManagerNindendoSwitch : ISaveManager
+    public sealed class SaveManagerNintendoSwitch : ISaveManager
     {
         public const int k_SaveDataSize = 65536; // 1024 * 64 = 64KB,
         const uint k_SaveDataVersion = 1;
@@ -13,7 +13,7 @@ namespace Renvefen.Framework
         const string k_MountName = "MySave"; // Mount point, which will be added to the top of the file path...
         const uint k_SaveDataMagic = 0xdeadbeef; // Verify that the save file corresponds to the desired data structure.
 
-        public SaveManagerNindendoSwitch()
+        public SaveManagerNintendoSwitch()
         {
         }
 
