@@ -250,7 +250,7 @@ public class DayReport
 
     private void CheckItems()
     {
-        totalInventorySlots = 6;
+        totalInventorySlots = Inventory.numSlots;
         freeInventorySlots = Inventory.GetFreeSlotsCount();
 
         dirtBucketRemoved = Inventory.FindItem( AnimalTargetType.Dirt, AnimalType.All ) == null;

@@ -59,7 +59,7 @@ public class Game : MonoBehaviour
 		Options.Init();
 
 		GameServiceController.ConfigService();
-		if (PlayerPrefs.GetInt("play_game_services", 0) == 1)
+		if (PlayerPrefs.GetInt(GameServiceController.PREFS_KEY, 0) == 1)
 			GameServiceController.Login();
 
 		for (int i = 0; i < managerObjects.Length; i++)

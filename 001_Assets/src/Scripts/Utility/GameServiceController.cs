@@ -43,7 +43,7 @@ public class GameServiceController
 	{
 		PlayGamesClientConfiguration configuration = new PlayGamesClientConfiguration.Builder().Build();
 		PlayGamesPlatform.InitializeInstance(configuration);
-		PlayGamesPlatform.DebugLogEnabled = false;
+		PlayGamesPlatform.DebugLogEnabled = SERVICE_DEBUG_MODE;
 		PlayGamesPlatform.Activate();
 	}
 
@@ -68,7 +68,7 @@ public class GameServiceController
 		Social.localUser.Authenticate(delegate(bool success)
 		{
 			GameServiceController.LogInSuccess = success;
-			PlayerPrefs.SetInt("play_game_services", (!success) ? 0 : 1);
+			PlayerPrefs.SetInt(PREFS_KEY, (!success) ? 0 : 1);
 			GameServiceController.OnAuthenticated();
 		});
 	}
@@ -100,12 +100,12 @@ public class GameServiceController
 		if (GameServiceController.Authenticated && GameServiceController.LogInSuccess)
 		{
 			GameServiceController.Logout();
-			PlayerPrefs.SetInt("play_game_services", 0);
+			PlayerPrefs.SetInt(PREFS_KEY, 0);
 		}
 		else
 		{
 			GameServiceController.Login();
-			PlayerPrefs.SetInt("play_game_services", 1);
+			PlayerPrefs.SetInt(PREFS_KEY, 1);
 		}
 	}
 

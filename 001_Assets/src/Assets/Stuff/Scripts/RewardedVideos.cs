@@ -13,9 +13,9 @@ public class RewardedVideos : MonoBehaviour
 
 	private static readonly string[] placementIDs = new string[]
 	{
-		"RewardedVideoDoctor",
-		"DefaultRewardedVideo",
-		"RewardPopUpCoins"
+		placementDoctor,
+		placementHelper,
+		placementPresents
 	};
 
 	public const string placementDoctor = "RewardedVideoDoctor";
