@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6, jobs 1-5: boxes, the shelf and the inventory, feeding, watering and cleaning, treats, touching.
+// Boxes, the shelf and the inventory, feeding, watering and cleaning, treats, touching.
 public class AnimalCareTests
 {
 	const string Box0 = "Shelter/Boxes/Box0", Box1 = "Shelter/Boxes/Box1", Rex = Box0 + "/0_Rex", Bella = Box1 + "/1_Bella";

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6, jobs 6-9: stroke and brush, the clipboard and illnesses, the door and the ball game outdoors, the music
+// Stroke and brush, the clipboard and illnesses, the door and the ball game outdoors, the music
 // decos and the professor.
 public class CareGamesTests
 {

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Issue 11: menus, options, services and the small UI components.
+// Menus, options, services and the small UI components.
 public class MenuTests
 {
 	const string kOptions = "UI/Popups/Windows/Options/";

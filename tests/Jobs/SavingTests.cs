@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using Xunit;
 
-// Issue 10: saving and continuing a game, several slots, the news remover. (The framework's SaveManager:
+// Saving and continuing a game, several slots, the news remover. (The framework's SaveManager:
 // Framework/SaveManagerTests.cs; the boot popup shown only on the first start: StartTests.)
 public class SavingTests
 {

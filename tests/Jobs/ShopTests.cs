@@ -4,7 +4,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Issue 8: coins, the deco shop, achievements, the store, rewarded videos and the special offer.
+// Coins, the deco shop, achievements, the store, rewarded videos and the special offer.
 public class ShopTests
 {
 	// the first start, continuing slot 0; the version's news (shown once) closed

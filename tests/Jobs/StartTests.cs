@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 5: start the game, begin a new one, options, quit saves.
+// Start the game, begin a new one, options, quit saves.
 public class StartTests
 {
 	[Fact]

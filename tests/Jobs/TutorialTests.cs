@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Issue 9: the first day's tutorial (NWOTutorial) and the quest system (QuestHandler, PetworldTutorial).
+// The first day's tutorial (NWOTutorial) and the quest system (QuestHandler, PetworldTutorial).
 public class TutorialTests
 {
 	const string Close = "click UI/Popups/Windows/IconText/BtnClose", Leave = "click UI/Inventory/BtnLeave", Box = "Shelter/Boxes/Box0";

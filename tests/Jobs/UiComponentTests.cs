@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 11, jobs 4 and 7: the import popup, the fader and the layout animator. Nothing in the game calls them, so
+// The import popup, the fader and the layout animator. Nothing in the game calls them, so
 // they run in-process through their own API on objects built here.
 public class UiComponentTests : FrameworkTest
 {

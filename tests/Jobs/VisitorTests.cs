@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: visitors and adoptions, the end of the day, the daily present, seasonal gifts, rating and feedback.
+// Visitors and adoptions, the end of the day, the daily present, seasonal gifts, rating and feedback.
 public class VisitorTests
 {
 	const string Offer = "click UI/Popups/Windows/SpecialOffer/BtnClose";

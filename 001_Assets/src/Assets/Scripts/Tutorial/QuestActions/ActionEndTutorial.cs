@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 001
 public class ActionEndTutorial : QuestAction {
     public override void Execute() {
         Game.dayCycle.DayEnded = true;

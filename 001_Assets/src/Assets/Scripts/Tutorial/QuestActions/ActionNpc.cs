@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 011
 public class ActionNpc : QuestAction {
     public int npcId = 27;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 009
 public class ActionSpawnAnimal : QuestAction {
     public int prefabId;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 007
 public class ActionZoomToBox : QuestAction {
     public Clickable box;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-//Set 022
 public class ConditionAllAtTarget : QuestCondition {
     public AnimalType animalType;
     public AnimalTargetType targetType;

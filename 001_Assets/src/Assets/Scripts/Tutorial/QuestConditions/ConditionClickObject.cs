@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 006
 public class ConditionClickObject : QuestCondition {
     bool clicked = false;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-//Set 010
 public class ConditionDoorOpen : QuestCondition {
     public AnimalBox Box;
 

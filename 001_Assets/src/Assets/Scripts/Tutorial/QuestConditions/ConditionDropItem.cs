@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 003
 public class ConditionDropItem : QuestCondition {
     public Item Item;
     public DropZone Zone;

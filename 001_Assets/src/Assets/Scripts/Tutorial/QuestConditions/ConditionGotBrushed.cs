@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-//Set 024
 public class ConditionGotBrushed : QuestCondition {
     public bool strokeWithItem;
     public AnimalType animalType;

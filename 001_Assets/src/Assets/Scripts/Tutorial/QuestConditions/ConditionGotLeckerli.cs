@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 028
 public class ConditionGotLeckerli : QuestCondition {
     public AnimalType animalType;
     public int numLeckerli = 0;

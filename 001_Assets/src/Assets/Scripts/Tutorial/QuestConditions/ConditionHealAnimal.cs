@@ -1,6 +1,5 @@
 using UnityEngine;
 
-//Set 008
 public class ConditionHealAnimal : QuestCondition {
     public AnimalBox box;
     public int prefabId;

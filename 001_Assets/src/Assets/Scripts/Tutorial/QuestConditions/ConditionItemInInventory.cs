@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-// Set 016
 public class ConditionItemInInventory : QuestCondition {
     public int itemTemplateId;
 

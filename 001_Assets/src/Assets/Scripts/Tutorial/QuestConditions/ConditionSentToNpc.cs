@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 012
 public class ConditionSentToNpc : QuestCondition {
     public override bool IsFulfilled() {
         SaveData data = SaveData.currentData;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 020
 public class ConditionShowStartPopup : QuestCondition {
     [HideInInspector]
     public bool Complete = false;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Set 013
 public class ConditionWaitForNpcSpawn : QuestCondition {
     public int day = 2;
     public float timeHours = 9.5f;
