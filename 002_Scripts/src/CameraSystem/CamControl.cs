@@ -105,9 +105,9 @@ public class CamControl : MonoBehaviour
         SetMode(_mode, new MovePosition(_target));
     }
 
-    public static void SetMode(CamMode _mode, CameraTarget _target, float _transitionSpeed)
+    public static void SetMode(CamMode _mode, CameraTarget _target, float _transitionTime)
     {
-        SetMode(_mode, new MovePosition(_target), _transitionSpeed);
+        SetMode(_mode, new MovePosition(_target), _transitionTime);
     }
 
     public static void SetMode(CamMode _mode, MovePosition _pos)
@@ -115,9 +115,9 @@ public class CamControl : MonoBehaviour
         SetMode(_mode, _pos.pos, _pos.rot.eulerAngles, _pos.fov);
     }
 
-    public static void SetMode(CamMode _mode, MovePosition _pos, float _transitionSpeed)
+    public static void SetMode(CamMode _mode, MovePosition _pos, float _transitionTime)
     {
-        SetMode(_mode, _pos.pos, _pos.rot.eulerAngles, _pos.fov, _transitionSpeed);
+        SetMode(_mode, _pos.pos, _pos.rot.eulerAngles, _pos.fov, _transitionTime);
     }
 
     public static void SetMode(CamMode _mode, Vector3 _pos, Vector3 _euler, float _fov)

@@ -7,7 +7,7 @@ public class IClickable : MonoBehaviour
 
     void Start()
     {
-        if (gameObject.layer != 8)
+        if (gameObject.layer != SceneInput.layerClickable)
         {
             Debug.LogError("Clickable: " + gameObject.name + " layer not set to clickable!");
         }

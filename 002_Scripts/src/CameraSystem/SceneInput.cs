@@ -12,8 +12,8 @@ public class SceneInput : MonoBehaviour
     private float screenDiagonalInv;
     public static RaycastHit hitInfo;
 
-    private const int layerMaskClickable = 8 << 5;
-    private const int layerMaskShelf = 8 << 6;
+    private const int layerMaskClickable = 1 << layerClickable;
+    private const int layerMaskShelf = 1 << layerShelf;
 
     public const int layerClickable = 8;
     public const int layerShelf = 9;
@@ -122,7 +122,7 @@ public class SceneInput : MonoBehaviour
             if (Time.realtimeSinceStartup - swipeStartTime <= maxSwipeDuration)
             {
                 Vector2 diff = ((UnityEngine.EventSystems.PointerEventData)_data).position - swipeStartPoint;
-                if (new Vector2((float)diff.x / Screen.width, (float)diff.y / Screen.height).magnitude >= minSwipeDistance)
+                if (new Vector2(diff.x / Screen.width, diff.y / Screen.height).magnitude >= minSwipeDistance)
                 {
                     float angle = Angle(new Vector2(0f, 1f), diff);
 
@@ -155,7 +155,7 @@ public class SceneInput : MonoBehaviour
     public void OnDrag(UnityEngine.EventSystems.BaseEventData _data)
     {
         onDrag(((UnityEngine.EventSystems.PointerEventData)_data).position, ((UnityEngine.EventSystems.PointerEventData)_data).delta, draggedClickable);
-        onDragRel(new Vector2((float)((UnityEngine.EventSystems.PointerEventData)_data).delta.x / Screen.width, (float)((UnityEngine.EventSystems.PointerEventData)_data).delta.y / Screen.height), draggedClickable);
+        onDragRel(new Vector2(((UnityEngine.EventSystems.PointerEventData)_data).delta.x / Screen.width, ((UnityEngine.EventSystems.PointerEventData)_data).delta.y / Screen.height), draggedClickable);
     }
 
     private float Angle(Vector2 a, Vector2 b)
@@ -176,7 +176,7 @@ public class SceneInput : MonoBehaviour
 
     public static GameObject RaycastItemDrop(float _x, float _y)
     {
-        return Raycast(_x, _y, (8 << 5) | (8 << 6));
+        return Raycast(_x, _y, layerMaskClickable | layerMaskShelf);
     }
 
     public static GameObject Raycast(float _x, float _y, int _mask)

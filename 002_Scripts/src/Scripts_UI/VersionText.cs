@@ -10,7 +10,7 @@ public class VersionText : IText {
 
         if ( text != null )
         {
-           text.text = Application.version.ToString();
+           text.text = Application.version;
         }   
     }
 }

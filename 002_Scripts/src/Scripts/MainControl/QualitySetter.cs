@@ -78,10 +78,10 @@ public class QualitySetter : MonoBehaviour
         else if ( popupMode == PermissionRequestMode.play_game_services )
         {
             if ( _ok ) {
-                PlayerPrefs.SetInt( "play_game_services", 1 );
+                PlayerPrefs.SetInt( GameServiceController.PREFS_KEY, 1 );
             }
             else {
-                PlayerPrefs.SetInt( "play_game_services", 0 );
+                PlayerPrefs.SetInt( GameServiceController.PREFS_KEY, 0 );
             }
             ShowPopup( PermissionRequestMode.off );
         }
@@ -120,7 +120,7 @@ public class QualitySetter : MonoBehaviour
         bool testResourceLoaded = false;
         while ( !testResourceLoaded )
         {
-            if ( (UnityEngine.Object)Resources.Load( "test" ) != null ) 
+            if ( Resources.Load( "test" ) != null ) 
             {
                 testResourceLoaded = true;
             } 
